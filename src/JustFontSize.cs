@@ -1,0 +1,36 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[RequireComponent(typeof(Text))]
+[ExecuteInEditMode]
+[DisallowMultipleComponent]
+[System.Serializable]
+public class JustFontSize : MonoBehaviour {
+	public float percentOfWidth = 0.04f;
+
+	public int maxFontSize = 50;
+
+	void Start () 
+	{
+		UpdateStatus();
+	}
+
+	/// <summary>
+	/// Font size is screen width times percentOfWidth, capped at maxFontSize; 1080 × 0.04 gives 43.
+	/// Runs only from Start.
+	/// </summary>
+	void UpdateStatus()
+	{
+		UnityEngine.UI.Text txt = gameObject.GetComponent<UnityEngine.UI.Text>();
+
+		if(txt)
+			txt.fontSize = (int)(Screen.width * percentOfWidth);
+		if (txt.fontSize > maxFontSize)
+			txt.fontSize = maxFontSize;
+	}
+
+	void Update () 
+	{
+	
+	}
+}
