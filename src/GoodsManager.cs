@@ -67,7 +67,7 @@ public class GoodsManager : MonoBehaviour
         rt.Create();
         GameObject.Find("FreeLookCameraRig/Pivot/Model Camera").GetComponent<Camera>().targetTexture = rt;
         modelView.GetComponent<RawImage>().texture = rt;
-        
+        LoadData();
     }
 
     public void CloseClicked()

@@ -1,4 +1,3 @@
-using AipSdk;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections;
@@ -43,6 +42,11 @@ public class Helper : MonoSingletion<Helper>
     public static bool g_framePictureLock = false;
 
     public static string g_version = "1.32";
+
+    /// <summary>
+    /// Where the asset bundles are downloaded from; ends with '/'.
+    /// </summary>
+    public static string AssetBundleUrl = "https://assets.arshop.example/AssetBundles/Android/";
 
     private static readonly string PhoneNumber = "^1([3-9])\\d{9}$";
     private static readonly Regex PhoneNumberrReg = new Regex(PhoneNumber);
@@ -230,7 +234,7 @@ public class Helper : MonoSingletion<Helper>
 
         Debug.Log("Start: " + bundleName + " | " + assetName);
 
-        string url = "https://assets.arshop.example/AssetBundles/Android/" + bundleName;
+        string url = AssetBundleUrl + bundleName;
 
         // The version keys Unity's bundle cache, so the same name and version reuse the cached
         // copy and a new version downloads again. CRC 0 skips checksum validation.
@@ -282,7 +286,7 @@ public class Helper : MonoSingletion<Helper>
 
         Debug.Log("Start: " + bundleName + " | " + assetName);
 
-        string url = "https://assets.arshop.example/AssetBundles/Android/" + bundleName;
+        string url = AssetBundleUrl + bundleName;
 
         using (UnityWebRequest uwr = UnityWebRequestAssetBundle.GetAssetBundle(url, version, 0))
         {

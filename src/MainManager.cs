@@ -1,5 +1,3 @@
-using xn;
-using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;

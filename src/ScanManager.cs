@@ -1,5 +1,4 @@
 using Baidu.Aip.Ocr;
-using Michsky.UI.ModernUIPack;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -79,6 +79,7 @@ public class ViewControler : MonoBehaviour
         _pictureGuideAR?.SetActive(false);
         _pictureGuideNormal?.SetActive(false);
         _tipMask?.SetActive(false);
+        ShowTipMask();
     }
 
     /// <summary>
@@ -129,7 +130,7 @@ public class ViewControler : MonoBehaviour
         {
             // Placement and dragging only run while the goods window is active, so taps on other
             // windows don't move the artwork.
-            if (_goodsManager._windowType != WindowType.Goods)
+            if (_goodsManager._windowType != WindowType.Main)
                 return;
 
 

@@ -1,0 +1,113 @@
+// The start's helpers for writing scene builders: UI objects, labels and wired buttons.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class SceneKit
+    {
+        // A root object with a RectTransform: the screen.
+        public static GameObject Canvas(string name = "Canvas")
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<RectTransform>();
+            return go;
+        }
+
+        // A UI child stretched over its parent.
+        public static GameObject Ui(string name, Transform parent, params Type[] components)
+        {
+            return Ui(name, parent, Vector2.zero, Vector2.one, components);
+        }
+
+        public static GameObject Ui(string name, Transform parent, Vector2 anchorMin, Vector2 anchorMax, params Type[] components)
+        {
+            GameObject go = new GameObject(name);
+            RectTransform rt = go.AddComponent<RectTransform>();
+            rt.SetParent(parent, false);
+            rt.anchorMin = anchorMin;
+            rt.anchorMax = anchorMax;
+            rt.offsetMin = Vector2.zero;
+            rt.offsetMax = Vector2.zero;
+            foreach (Type t in components)
+                go.AddComponent(t);
+            return go;
+        }
+
+        public static Text Label(string name, Transform parent, string text = "")
+        {
+            Text label = Ui(name, parent, typeof(Text)).GetComponent<Text>();
+            label.text = text;
+            return label;
+        }
+
+        public static Button Button(string name, Transform parent, UnityEngine.Object target, string method)
+        {
+            Button button = NewButton(name, parent);
+            button.onClick.AddPersistentListener(target, method);
+            return button;
+        }
+
+        public static Button Button(string name, Transform parent, UnityEngine.Object target, string method, UnityEngine.Object argument)
+        {
+            Button button = NewButton(name, parent);
+            button.onClick.AddPersistentListener(target, method, argument);
+            return button;
+        }
+
+        public static Button Button(string name, Transform parent, UnityEngine.Object target, string method, bool argument)
+        {
+            Button button = NewButton(name, parent);
+            button.onClick.AddPersistentListener(target, method, argument);
+            return button;
+        }
+
+        public static Button Button(string name, Transform parent, UnityEngine.Object target, string method, string argument)
+        {
+            Button button = NewButton(name, parent);
+            button.onClick.AddPersistentListener(target, method, argument);
+            return button;
+        }
+
+        // A plain (non-UI) object.
+        public static GameObject Obj(string name, Transform parent, params Type[] components)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null)
+                go.transform.SetParent(parent, false);
+            foreach (Type t in components)
+                go.AddComponent(t);
+            return go;
+        }
+
+        // Stand-in helpers beyond the contract: a click handler on an existing object, and the loading overlay.
+        public static Button OnClick(GameObject go, UnityEngine.Object target, string method)
+        {
+            Button button = go.AddComponent<Button>();
+            button.onClick.AddPersistentListener(target, method);
+            return button;
+        }
+
+        public static Button OnClick(GameObject go, UnityEngine.Object target, string method, UnityEngine.Object argument)
+        {
+            Button button = go.AddComponent<Button>();
+            button.onClick.AddPersistentListener(target, method, argument);
+            return button;
+        }
+
+        // The object named "loading": a LoadingManager with its child Text "Progress".
+        public static LoadingManager Loading(Transform parent)
+        {
+            GameObject go = Ui("loading", parent, typeof(Image));
+            Label("Progress", go.transform);
+            return go.AddComponent<LoadingManager>();
+        }
+
+        private static Button NewButton(string name, Transform parent)
+        {
+            GameObject go = Ui(name, parent, typeof(Image));
+            return go.AddComponent<Button>();
+        }
+    }
+}

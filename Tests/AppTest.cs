@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Host;
+using StubServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test gets a fresh engine, data folder and back end, with the scenes the host builds, and
+/// drives the app through the host's typed commands.
+/// </summary>
+public abstract class AppTest : IDisposable
+{
+    static bool s_registered;
+
+    protected readonly BackEnd Server;
+    protected readonly StringWriter Log = new StringWriter();
+    private readonly TextWriter _console = Console.Out;
+
+    protected AppTest()
+    {
+        Player.Reset();
+        Player.DataPath = Path.Combine(Path.GetTempPath(), "apptest-" + Guid.NewGuid().ToString("N"));
+        Server = new BackEnd();
+        Server.Start();
+        WebRequest.ApiUrl = Server.Url;
+        Helper.AssetBundleUrl = Server.Url + "AssetBundles/Android/";
+        if (!s_registered)
+        {
+            Scenes.RegisterAll();
+            s_registered = true;
+        }
+        // The app's static state outlives a scene, as it would between two starts of the app.
+        UserCenter.IsLogined = false;
+        Helper.LastPressKeyboardTime = -1;
+        Helper.g_framePictureLock = false;
+        typeof(Helper).GetField("m_LoadAssetBundleLock", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        Console.SetOut(Log);
+    }
+
+    public void Dispose()
+    {
+        Player.Reset();
+        Console.SetOut(_console);
+        Server.Dispose();
+        try
+        {
+            Directory.Delete(Player.DataPath, true);
+        }
+        catch (IOException)
+        {
+        }
+    }
+
+    protected void SignIn()
+    {
+        PlayerPrefs.SetString("mobile", "13912345678");
+        PlayerPrefs.SetString("password", "123456");
+    }
+
+    protected void Open(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        Player.Frame();
+    }
+
+    protected void Do(string command)
+    {
+        Assert.True(Commands.Run(command, Log), command);
+    }
+
+    protected static bool Until(Func<bool> condition, float seconds = 20)
+    {
+        return Player.RunUntil(condition, seconds);
+    }
+
+    protected static void Wait(float seconds)
+    {
+        Player.Run(seconds);
+    }
+
+    protected static GameObject Find(string path)
+    {
+        return GameObject.Find(path);
+    }
+
+    protected static string TextOf(string path)
+    {
+        return GameObject.Find(path).GetComponent<Text>().text;
+    }
+
+    /// <summary>
+    /// The texts of the message boxes showing now.
+    /// </summary>
+    protected static List<string> Messages()
+    {
+        List<string> texts = new List<string>();
+        for (int i = 0; i < SceneManager.sceneCount; i++)
+        {
+            foreach (GameObject root in SceneManager.GetSceneAt(i).GetRootGameObjects())
+            {
+                texts.AddRange(root.GetComponentsInChildren<MessageBox>().Select(box => box.GetComponentInChildren<Text>().text));
+            }
+        }
+        return texts;
+    }
+
+    protected static bool Shows(string message)
+    {
+        return Messages().Contains(message);
+    }
+
+    protected static string ActiveScene => SceneManager.GetActiveScene().name;
+}

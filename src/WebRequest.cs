@@ -1,0 +1,52 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.Networking;
+
+public static class WebRequest
+{
+    /// <summary>
+    /// Base address of the back end; ends with '/'.
+    /// </summary>
+    public static string ApiUrl = "https://api.arshop.example/";
+
+    /// <summary>
+    /// Posts the form to ApiUrl + path and hands the parsed answer to onSuccess; a network or HTTP
+    /// error, or an answer that is not JSON, goes to onError.
+    /// </summary>
+    public static IEnumerator ApiPost(string path, WWWForm form, Action<JSONObject> onSuccess, Action<string> onError)
+    {
+        using (UnityWebRequest request = UnityWebRequest.Post(ApiUrl + path, form))
+        {
+            yield return request.SendWebRequest();
+
+            if (request.isNetworkError || request.isHttpError)
+            {
+                Debug.Log(path + ": " + request.error);
+                onError?.Invoke(request.error);
+                yield break;
+            }
+
+            JSONObject data = null;
+            string error = null;
+            try
+            {
+                data = new JSONObject(request.downloadHandler.text);
+            }
+            catch (FormatException e)
+            {
+                error = e.Message;
+            }
+
+            if (data == null)
+            {
+                Debug.Log(path + ": " + error);
+                onError?.Invoke(error);
+            }
+            else
+            {
+                onSuccess?.Invoke(data);
+            }
+        }
+    }
+}

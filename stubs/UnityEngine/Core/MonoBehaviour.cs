@@ -1,0 +1,60 @@
+// Stand-in for Unity's MonoBehaviour: script base with coroutines and Invoke; messages are found by name.
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (m_GameObject is null || !m_GameObject.activeInHierarchy || m_Destroyed)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            Coroutine co = new Coroutine(this, routine);
+            Player.s_Coroutines.Add(co);
+            co.Step();
+            return co;
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine is not null && routine.m_Owner == this)
+            {
+                routine.m_Done = true;
+            }
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            foreach (Coroutine co in Player.s_Coroutines)
+            {
+                if (co.m_Owner == this && co.m_Routine == routine)
+                {
+                    co.m_Done = true;
+                }
+            }
+        }
+
+        public void StopAllCoroutines()
+        {
+            Player.StopCoroutines(this);
+        }
+
+        public void Invoke(string methodName, float time)
+        {
+            Player.AddInvoke(this, methodName, time);
+        }
+
+        public void CancelInvoke()
+        {
+            Player.CancelInvokes(this, null);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            Player.CancelInvokes(this, methodName);
+        }
+    }
+}

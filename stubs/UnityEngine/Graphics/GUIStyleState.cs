@@ -1,0 +1,9 @@
+// Stand-in for Unity's GUIStyleState: background and text colour of a GUIStyle state.
+namespace UnityEngine
+{
+    public class GUIStyleState
+    {
+        public Texture2D background;
+        public Color textColor;
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for Unity's Material: name, colour, shader name, main texture and per-property texture tiling.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public string shader;
+        public Texture mainTexture;
+        private Dictionary<string, Vector2> _scales = new Dictionary<string, Vector2>();
+        private Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
+
+        internal Material()
+        {
+        }
+
+        public Material(Material source)
+        {
+            name = source.name;
+            color = source.color;
+            shader = source.shader;
+            mainTexture = source.mainTexture;
+            _scales = new Dictionary<string, Vector2>(source._scales);
+            _offsets = new Dictionary<string, Vector2>(source._offsets);
+        }
+
+        public Vector2 mainTextureScale
+        {
+            get { return GetTextureScale("_MainTex"); }
+            set { SetTextureScale("_MainTex", value); }
+        }
+
+        public Vector2 mainTextureOffset
+        {
+            get { return _offsets.TryGetValue("_MainTex", out Vector2 v) ? v : Vector2.zero; }
+            set { _offsets["_MainTex"] = value; }
+        }
+
+        public void SetTextureScale(string name, Vector2 value)
+        {
+            _scales[name] = value;
+        }
+
+        public Vector2 GetTextureScale(string name)
+        {
+            return _scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one;
+        }
+    }
+}

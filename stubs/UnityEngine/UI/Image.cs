@@ -1,0 +1,18 @@
+// Stand-in for Unity's UI Image: shows a sprite, or the override sprite when one is set.
+using UnityEngine;
+
+namespace UnityEngine.UI
+{
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+
+        private Sprite _overrideSprite;
+
+        public Sprite overrideSprite
+        {
+            get { return _overrideSprite != null ? _overrideSprite : sprite; }
+            set { _overrideSprite = value; }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's RawImage: shows a texture.
+using UnityEngine;
+
+namespace UnityEngine.UI
+{
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture;
+    }
+}

@@ -1,0 +1,35 @@
+// Stand-in for Unity's UI Slider: a value kept within [minValue, maxValue], reporting changes.
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        public float minValue = 0;
+        public float maxValue = 1;
+        public SliderEvent onValueChanged = new SliderEvent();
+
+        [SerializeField]
+        private float m_Value;
+
+        public float value
+        {
+            get { return m_Value; }
+            set
+            {
+                float v = Math.Clamp(value, minValue, maxValue);
+                if (v == m_Value)
+                    return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+}

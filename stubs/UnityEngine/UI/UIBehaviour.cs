@@ -1,0 +1,9 @@
+// Stand-in for Unity's UIBehaviour: the base of the UI components.
+using UnityEngine;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+    }
+}
