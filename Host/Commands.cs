@@ -190,7 +190,7 @@ namespace Host
                 output.WriteLine("GUI: " + label);
         }
 
-        static void Print(Transform t, int depth, TextWriter output)
+        static void Print(Transform t, int depth, TextWriter output, bool away = false)
         {
             if (!t.gameObject.activeSelf)
                 return;
@@ -203,16 +203,25 @@ namespace Host
                 line += " [input]";
             Image image = t.GetComponent<Image>();
             if (image != null && image.overrideSprite != null)
-                line += " [sprite " + image.overrideSprite.name + "]";
+                line += image.overrideSprite.name == "" ? " [picture]" : " [sprite " + image.overrideSprite.name + "]";
+            RawImage raw = t.GetComponent<RawImage>();
+            if (raw != null && raw.texture != null)
+                line += " [texture " + raw.texture.GetType().Name + "]";
             Button button = t.GetComponent<Button>();
             if (button != null && !button.interactable)
                 line += " (disabled)";
             Slider slider = t.GetComponent<Slider>();
             if (slider != null)
                 line += " = " + slider.value.ToString(CultureInfo.InvariantCulture);
+            // Grid cells are not laid out here, so their places (and their children's) mean nothing.
+            bool skip = away || t.parent != null && t.parent.GetComponent<GridLayoutGroup>() != null;
+            Vector3 p = t.position;
+            bool off = t is RectTransform && (p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height);
+            if (off && !skip)
+                line += " (off-screen)";
             output.WriteLine(line);
             foreach (Transform child in t)
-                Print(child, depth + 1, output);
+                Print(child, depth + 1, output, skip || off);
         }
 
         static GameObject Find(string path)

@@ -15,15 +15,20 @@ namespace Host
         {
             string url = null;
             string data = "data";
-            for (int i = 0; i + 1 < args.Length; i += 2)
+            for (int i = 0; i < args.Length; i += 2)
             {
-                if (args[i] == "--server")
+                if (args[i] == "--server" && i + 1 < args.Length)
                     url = args[i + 1];
-                else if (args[i] == "--data")
+                else if (args[i] == "--data" && i + 1 < args.Length)
                     data = args[i + 1];
+                else if (args[i] == "--screen" && i + 1 < args.Length && args[i + 1].Split('x') is [string w, string h])
+                {
+                    Screen.width = int.Parse(w);
+                    Screen.height = int.Parse(h);
+                }
                 else
                 {
-                    Console.Error.WriteLine("usage: Host [--server URL] [--data DIR]");
+                    Console.Error.WriteLine("usage: Host [--server URL] [--data DIR] [--screen WxH]");
                     return 2;
                 }
             }

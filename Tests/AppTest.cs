@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
 using Host;
 using StubServer;
@@ -65,15 +66,45 @@ public abstract class AppTest : IDisposable
         PlayerPrefs.SetString("password", "123456");
     }
 
+    /// <summary>
+    /// Starts the app signed in, with no update offered, and waits for the main screen.
+    /// </summary>
+    protected void StartSignedIn()
+    {
+        Server.SetVersion("1.20", "0");
+        SignIn();
+        Open("StartScene");
+        Assert.True(Until(() => ActiveScene == "MainScene"));
+        Player.Frame();
+    }
+
+    /// <summary>
+    /// The same user signs in on another phone: this phone's token now answers code -204.
+    /// </summary>
+    protected void SignInElsewhere()
+    {
+        using (HttpClient client = new HttpClient())
+        {
+            Dictionary<string, string> form = new Dictionary<string, string> { ["mobile"] = "13912345678", ["password"] = "123456" };
+            client.PostAsync(Server.Url + "User/Login.php", new FormUrlEncodedContent(form)).Result.EnsureSuccessStatusCode();
+        }
+    }
+
     protected void Open(string scene)
     {
         SceneManager.LoadScene(scene);
         Player.Frame();
     }
 
+    /// <summary>
+    /// Runs a typed command; one that reports an error (no object at the path …) fails the test.
+    /// </summary>
     protected void Do(string command)
     {
-        Assert.True(Commands.Run(command, Log), command);
+        StringWriter output = new StringWriter();
+        Assert.True(Commands.Run(command, output), command);
+        Log.Write(output.ToString());
+        Assert.False(output.ToString().StartsWith("error: "), command + ": " + output);
     }
 
     protected static bool Until(Func<bool> condition, float seconds = 20)

@@ -252,6 +252,7 @@ public class PictureManager : MonoBehaviour {
                     _spacing = float.Parse(item["spacing"].str);
             }
             _spacingView.transform.Find("Slider").GetComponent<Slider>().value = _spacing * 100;
+            _spacingButton.SetActive(true);
         }
         //如果不支持间距系统，就取消选中
         else                

@@ -153,6 +153,7 @@ public class TableManager : MonoBehaviour
         {
             chi.GetComponent<TableManager>()._width = width;
         }
+        _width = width;
     }
 
     private void UpdatePublicBorderSize()

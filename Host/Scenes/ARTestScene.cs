@@ -13,7 +13,6 @@ namespace Host
             Obj("AR Session", null, typeof(ARSession));
             GameObject origin = Obj("AR Session Origin", null, typeof(ARPlaneManager), typeof(ARPointCloudManager));
             Camera camera = Obj("AR Camera", origin.transform, typeof(Camera)).GetComponent<Camera>();
-            camera.tag = "MainCamera";
 
             Transform canvas = Canvas().transform;
             Text log = Ui("Log Info", canvas, new Vector2(0, 0.9f), Vector2.one, typeof(Text)).GetComponent<Text>();
@@ -23,7 +22,7 @@ namespace Host
             GameObject prefabs = Obj("Prefabs", null);
             prefabs.SetActive(false);
             GameObject frame = Obj("Placed Frame", prefabs.transform);
-            Obj("Picture", frame.transform, typeof(MeshFilter), typeof(MeshRenderer)).transform.localScale = new Vector3(0.4f, 0.6f, 0.01f);
+            Obj("Picture", frame.transform).transform.localScale = new Vector3(0.4f, 0.6f, 0.01f);
 
             ARManager manager = origin.AddComponent<ARManager>();
             manager.logInfo = log;

@@ -37,7 +37,6 @@ namespace Host
             session.enabled = false;
             GameObject origin = Obj("AR Session Origin", ar.transform, typeof(ARPlaneManager), typeof(ARPointCloudManager), typeof(ARRaycastManager));
             Camera arCamera = Obj("AR Camera", origin.transform, typeof(Camera)).GetComponent<Camera>();
-            arCamera.tag = "MainCamera";
             origin.SetActive(false);
             origin.GetComponent<ARPlaneManager>().planePrefab = (GameObject)Resources.Load("Prefabs/AR Feathered Plane");
             origin.GetComponent<ARPointCloudManager>().pointCloudPrefab = (GameObject)Resources.Load("Prefabs/AR Point Cloud Debug Visualizer");

@@ -17,7 +17,7 @@ namespace Host
 
             Transform bar = Ui("Top Bar", canvas, new Vector2(0, 0.93f), Vector2.one, typeof(Image), typeof(TopMoveUp)).transform;
             Button("Menu", bar, manager, "ShowMenu");
-            Label("Title", bar, "试试").gameObject.AddComponent<JustFontSize>();
+            Label("Title", bar, "画框").gameObject.AddComponent<JustFontSize>();
             manager._loginButton1 = Button("Avatar", bar, manager, "LoginClicked").gameObject;
             Transform scan = Button("Scan", canvas, loading, "LoadSceneSingleWithoutLoading", "ScanScene").transform;
             Ui("Icon", scan, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f), typeof(Image))

@@ -11,7 +11,6 @@ namespace Host
         {
             StartManager manager = Obj("StartManager", null).AddComponent<StartManager>();
             Transform canvas = Canvas().transform;
-            Label("Title", canvas, "TryTry");
             manager._loading = Loading(canvas);
 
             Button retry = Button("Retry", canvas, manager, "JoinWeb");
