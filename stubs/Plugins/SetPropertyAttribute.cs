@@ -3,10 +3,7 @@ using UnityEngine;
 
 public class SetPropertyAttribute : PropertyAttribute
 {
-    public string Name { get; private set; }
-
     public SetPropertyAttribute(string name)
     {
-        Name = name;
     }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public static readonly List<string> Calls = new List<string>();
 
@@ -64,11 +64,6 @@ namespace UnityEngine
             return Result<T>(call, this, false);
         }
 
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Record(m_ClassName + "." + methodName + "(" + Describe(args) + ")");
-        }
-
         public T Call<T>(string methodName, params object[] args)
         {
             string call = methodName + "(" + Describe(args) + ")";
@@ -89,10 +84,6 @@ namespace UnityEngine
             {
                 Debug.Log("Android: " + call);
             }
-        }
-
-        public void Dispose()
-        {
         }
 
         public override string ToString() => m_Description;

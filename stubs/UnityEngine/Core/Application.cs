@@ -3,28 +3,13 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
-    }
-
     public enum UserAuthorization
     {
-        WebCam = 1,
-        Microphone = 2
+        WebCam = 1
     }
 
     public static class Application
     {
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isPlaying => true;
         public static int targetFrameRate { get; set; } = -1;
 
         public static string persistentDataPath
@@ -42,8 +27,6 @@ namespace UnityEngine
             Debug.Log("Application.OpenURL: " + url);
         }
 
-        static string PermissionFor(UserAuthorization mode) => mode == UserAuthorization.WebCam ? "android.permission.CAMERA" : "android.permission.RECORD_AUDIO";
-
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
         {
             AsyncOperation op = new AsyncOperation();
@@ -53,7 +36,7 @@ namespace UnityEngine
 
         public static bool HasUserAuthorization(UserAuthorization mode)
         {
-            return Android.Permission.HasUserAuthorizedPermission(PermissionFor(mode));
+            return Android.Permission.HasUserAuthorizedPermission("android.permission.CAMERA");
         }
     }
 }

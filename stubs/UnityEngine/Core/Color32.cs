@@ -1,4 +1,4 @@
-// Stand-in for Unity's Color32: RGBA bytes, convertible to and from Color.
+// Stand-in for Unity's Color32: RGBA bytes, convertible to Color.
 using System;
 
 namespace UnityEngine
@@ -19,17 +19,10 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
         public static implicit operator Color(Color32 c)
         {
             return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
         }
-
-        static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
 
         public override string ToString() => string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
     }

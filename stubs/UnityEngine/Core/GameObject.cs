@@ -25,20 +25,10 @@ namespace UnityEngine
             m_Scene?.roots.Add(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public Transform transform => m_Transform;
-        public GameObject gameObject => this;
         public bool activeSelf => m_ActiveSelf;
-        public Scene scene => new Scene(m_Scene is not null ? m_Scene.handle : 0);
 
         public bool activeInHierarchy
         {
@@ -64,8 +54,6 @@ namespace UnityEngine
             m_ActiveSelf = value;
             Player.RefreshTree(this);
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         internal void Attach(Component c)
         {
@@ -100,12 +88,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                if (req.m_Type0 is not null && GetComponent(req.m_Type0) is null)
                 {
-                    if (r is not null && GetComponent(r) is null)
-                    {
-                        AddComponent(r);
-                    }
+                    AddComponent(req.m_Type0);
                 }
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);

@@ -13,11 +13,7 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
 
-        public static bool GetKey(KeyCode key) => s_Down.Contains(key);
-
         public static int touchCount => s_Touches.Length;
-
-        public static Touch[] touches => (Touch[])s_Touches.Clone();
 
         public static Touch GetTouch(int index) => s_Touches[index];
 

@@ -9,18 +9,6 @@ namespace UnityEngine
     {
         static string[] s_Layers;
 
-        int m_Mask;
-
-        public int value
-        {
-            get => m_Mask;
-            set => m_Mask = value;
-        }
-
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
-
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
         static string[] Layers
         {
             get

@@ -18,43 +18,9 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine is not null && routine.m_Owner == this)
-            {
-                routine.m_Done = true;
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Player.s_Coroutines)
-            {
-                if (co.m_Owner == this && co.m_Routine == routine)
-                {
-                    co.m_Done = true;
-                }
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            Player.StopCoroutines(this);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Player.AddInvoke(this, methodName, time);
-        }
-
-        public void CancelInvoke()
-        {
-            Player.CancelInvokes(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Player.CancelInvokes(this, methodName);
         }
     }
 }

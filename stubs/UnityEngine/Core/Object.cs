@@ -1,5 +1,4 @@
 // Stand-in for Unity's Object: base of every engine object, with Unity's null rules and Instantiate/Destroy.
-using System;
 using System.Threading;
 
 namespace UnityEngine
@@ -21,8 +20,6 @@ namespace UnityEngine
             get => m_Name;
             set => m_Name = value;
         }
-
-        public int GetInstanceID() => m_InstanceID;
 
         public override string ToString() => name;
 
@@ -59,11 +56,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Cloner.Instantiate(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object

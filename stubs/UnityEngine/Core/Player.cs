@@ -35,8 +35,7 @@ namespace UnityEngine
         internal static int s_EofFrame = -1;
         static int s_FocusFrame = -1;
 
-        // Hooks for other stand-ins in this assembly.
-        internal static event Action FrameStarting;
+        // Hook for other stand-ins in this assembly.
         internal static event Action Resetting;
 
         public static string DataPath
@@ -63,7 +62,6 @@ namespace UnityEngine
             try
             {
                 Input.BeginFrame();
-                Safe(FrameStarting);
                 for (int n = s_Posted.Count; n > 0 && s_Posted.TryDequeue(out Action a); n--)
                 {
                     Safe(a);
@@ -470,7 +468,7 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb)
                     {
                         StopCoroutines(mb);
-                        CancelInvokes(mb, null);
+                        CancelInvokes(mb);
                     }
                 }
             }
@@ -492,7 +490,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopCoroutines(mb);
-                CancelInvokes(mb, null);
+                CancelInvokes(mb);
             }
         }
 
@@ -526,9 +524,9 @@ namespace UnityEngine
             s_Invokes.Add(new InvokeEntry { target = target, method = method, due = Time.time + time, frame = NextFrame });
         }
 
-        internal static void CancelInvokes(MonoBehaviour target, string method)
+        static void CancelInvokes(MonoBehaviour target)
         {
-            s_Invokes.RemoveAll(e => e.target == (object)target && (method is null || e.method == method));
+            s_Invokes.RemoveAll(e => e.target == (object)target);
         }
 
         static void RunInvokes()

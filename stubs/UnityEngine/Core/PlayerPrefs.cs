@@ -86,37 +86,11 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key)
-        {
-            lock (s_Lock)
-            {
-                return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-            }
-        }
-
         static void DeleteKeyLocked(string key)
         {
             Data.ints.Remove(key);
             Data.floats.Remove(key);
             Data.strings.Remove(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (s_Lock)
-            {
-                DeleteKeyLocked(key);
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (s_Lock)
-            {
-                s_Store = new Store();
-                Save();
-            }
         }
 
         public static void Save()

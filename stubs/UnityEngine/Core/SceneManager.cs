@@ -178,7 +178,8 @@ namespace UnityEngine.SceneManagement
 
         internal static void ProcessPending()
         {
-            while (s_Pending.Count > 0)
+            // A load a script asks for while a scene loads (in its Awake or OnEnable) waits for the next frame, as in Unity.
+            for (int n = s_Pending.Count; n > 0 && s_Pending.Count > 0; n--)
             {
                 PendingOp p = s_Pending[0];
                 if (!p.unload && !p.op.allowSceneActivation)

@@ -7,10 +7,8 @@ namespace UnityEngine
         const float Step = 1f / 60f;
 
         public static float time => (float)(s_Frame / 60.0);
-        public static float unscaledTime => time;
         public static float realtimeSinceStartup => time;
         public static float deltaTime => Step;
-        public static float unscaledDeltaTime => Step;
         public static int frameCount => s_Frame;
     }
 }

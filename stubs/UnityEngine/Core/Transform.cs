@@ -138,23 +138,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex() => m_Parent is not null ? m_Parent.m_Children.IndexOf(this) : (m_GameObject.m_Scene?.roots.IndexOf(m_GameObject) ?? 0);
-
-        public void SetAsLastSibling()
-        {
-            List<Transform> list = m_Parent?.m_Children;
-            if (list is not null)
-            {
-                list.Remove(this);
-                list.Add(this);
-            }
-            else if (m_GameObject.m_Scene is not null)
-            {
-                m_GameObject.m_Scene.roots.Remove(m_GameObject);
-                m_GameObject.m_Scene.roots.Add(m_GameObject);
-            }
-        }
-
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         public virtual Vector3 localPosition
@@ -201,9 +184,7 @@ namespace UnityEngine
             set => m_LocalRotation = Quaternion.Euler(value);
         }
 
-        public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public void Rotate(Vector3 eulers)
         {
@@ -226,7 +207,5 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
     }
 }

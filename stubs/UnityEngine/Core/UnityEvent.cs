@@ -11,10 +11,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => m_Calls.Add(call);
 
-        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
-
-        public void RemoveAllListeners() => m_Calls.Clear();
-
         public void Invoke()
         {
             InvokePersistent(null);
@@ -31,12 +27,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
 
         internal override int DefaultMode => PersistentCall.EventDefined;
-
-        public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
-
-        public void RemoveAllListeners() => m_Calls.Clear();
 
         public void Invoke(T0 arg0)
         {

@@ -35,8 +35,6 @@ namespace UnityEngine.Events
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, stringArgument = argument, mode = PersistentCall.String });
         }
 
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
-
         protected void InvokePersistent(object dynamicArgument)
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())

@@ -16,12 +16,6 @@ namespace UnityEngine
             set { _fieldOfView = value; }
         }
 
-        public float nearClipPlane
-        {
-            get { return _nearClipPlane; }
-            set { _nearClipPlane = value; }
-        }
-
         public RenderTexture targetTexture
         {
             get { return _targetTexture; }

@@ -27,7 +27,7 @@ namespace UnityEngine
 
         public Vector2 mainTextureScale
         {
-            get { return GetTextureScale("_MainTex"); }
+            get { return _scales.TryGetValue("_MainTex", out Vector2 v) ? v : Vector2.one; }
             set { SetTextureScale("_MainTex", value); }
         }
 
@@ -40,11 +40,6 @@ namespace UnityEngine
         public void SetTextureScale(string name, Vector2 value)
         {
             _scales[name] = value;
-        }
-
-        public Vector2 GetTextureScale(string name)
-        {
-            return _scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one;
         }
     }
 }

@@ -6,12 +6,6 @@ namespace UnityEngine
         [SerializeField]
         private Mesh _mesh;
 
-        public Mesh sharedMesh
-        {
-            get { return _mesh; }
-            set { _mesh = value; }
-        }
-
         public Mesh mesh
         {
             get { return _mesh; }

@@ -1,19 +1,11 @@
-// Stand-in for Unity's Renderer: enabled flag and materials; `material` makes this renderer's own copy once, as Unity does.
+// Stand-in for Unity's Renderer: materials; `material` makes this renderer's own copy once, as Unity does.
 namespace UnityEngine
 {
     public class Renderer : Component
     {
         [SerializeField]
-        private bool _enabled = true;
-        [SerializeField]
         private Material _sharedMaterial;
         private bool _ownsMaterial;
-
-        public bool enabled
-        {
-            get { return _enabled; }
-            set { _enabled = value; }
-        }
 
         public Material sharedMaterial
         {

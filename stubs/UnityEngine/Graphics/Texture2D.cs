@@ -8,9 +8,7 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGBA32 = 4
     }
 
     public class Texture2D : Texture
@@ -83,13 +81,6 @@ namespace UnityEngine
                     _pixels[dy * _width + dx] = src != null ? src[sy * sw + sx] : default(Color32);
                 }
             }
-        }
-
-        public byte[] EncodeToPNG()
-        {
-            MemoryStream stream = new MemoryStream();
-            new ImageWriter().WritePng(TopDownBytes(), _width, _height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
-            return stream.ToArray();
         }
 
         public byte[] EncodeToJPG(int quality = 75)

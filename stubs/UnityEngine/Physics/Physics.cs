@@ -5,10 +5,8 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
-
         // As in Unity, the third argument is the maximum distance, so Raycast(ray, out hit, someMask) takes the mask as metres.
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = ~(1 << 2))
         {
             hitInfo = new RaycastHit();
             bool found = false;

@@ -18,12 +18,6 @@ namespace UnityEngine
             set { _normal = value; }
         }
 
-        public float distance
-        {
-            get { return _distance; }
-            set { _distance = value; }
-        }
-
         public void Set3Points(Vector3 a, Vector3 b, Vector3 c)
         {
             Vector3 n = Vector3.Cross(b - a, c - a);

@@ -1,7 +1,6 @@
 // Stand-in for Unity's EventTrigger: calls the entries whose event type matches (drag events only).
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Graphic: a UI element's colour and its cross-fades (which tint, not change, `color`).
 using System.Collections;
-using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

@@ -1,5 +1,4 @@
 // Stand-in for Unity's GridLayoutGroup: the grid's settings only (no layout is done).
-using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -7,7 +6,6 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : UIBehaviour
     {
         public Vector2 cellSize = new Vector2(100, 100);
-        public Vector2 spacing;
         public int constraintCount = 2;
     }
 }

@@ -1,6 +1,4 @@
 // Stand-in for Unity's UI Image: shows a sprite, or the override sprite when one is set.
-using UnityEngine;
-
 namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic

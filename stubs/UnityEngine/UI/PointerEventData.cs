@@ -1,6 +1,4 @@
 // Stand-in for Unity's PointerEventData: where a pointer is and how far it moved this frame.
-using UnityEngine;
-
 namespace UnityEngine.EventSystems
 {
     public class PointerEventData : BaseEventData

@@ -1,6 +1,4 @@
 // Stand-in for Unity's RawImage: shows a texture.
-using UnityEngine;
-
 namespace UnityEngine.UI
 {
     public class RawImage : MaskableGraphic

@@ -1,6 +1,5 @@
 // Stand-in for Unity's ScrollRect: a drag moves the content; letting go puts it back inside the view.
 using System;
-using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

@@ -1,6 +1,5 @@
-// Stand-in for Unity's UI Slider: a value kept within [minValue, maxValue], reporting changes.
+// Stand-in for Unity's UI Slider: a value kept within [0, maxValue], reporting changes.
 using System;
-using UnityEngine;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -12,7 +11,6 @@ namespace UnityEngine.UI
         {
         }
 
-        public float minValue = 0;
         public float maxValue = 1;
         public SliderEvent onValueChanged = new SliderEvent();
 
@@ -24,7 +22,7 @@ namespace UnityEngine.UI
             get { return m_Value; }
             set
             {
-                float v = Math.Clamp(value, minValue, maxValue);
+                float v = Math.Clamp(value, 0f, maxValue);
                 if (v == m_Value)
                     return;
                 m_Value = v;

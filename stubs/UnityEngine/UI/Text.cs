@@ -1,6 +1,4 @@
 // Stand-in for Unity's UI Text: the string shown and its font size.
-using UnityEngine;
-
 namespace UnityEngine.UI
 {
     public class Text : MaskableGraphic
