@@ -1,0 +1,61 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FrameMeshTests : AppTest
+{
+    static ShapeFrameManager WoodFrame(string data)
+    {
+        Object prefab = null;
+        Helper.Instance.LoadAssetBundle<Object>("frames", "Wood Frame", 1, asset => prefab = asset);
+        Assert.True(Until(() => prefab != null));
+        ShapeFrameManager frame = ((GameObject)Object.Instantiate(prefab)).GetComponent<ShapeFrameManager>();
+        bool built = false;
+        frame.OnLoadCompleted = f => built = true;
+        frame.InitJsonData(new JSONObject(("{'PictureMaterialBundleName':'materials','PictureMaterialName':'White Mat','PictureMaterialVersion':'1'," +
+            "'SectionBundleName':'sections','SectionName':'Flat Section','SectionVersion':'1','FrameMaterialBundleName':'materials','FrameMaterialName':'Wood','FrameMaterialVersion':'1'," +
+            "'ShapeBundleName':'shapes','ShapeName':'Rectangle','ShapeVersion':'1','Width':'0.4','Height':'0.6','Thick':'0.03','FrontInnerThick':'0.005','BackInnerThick':'0.005','CardboardThick':'0.002'," + data + "}").Replace('\'', '"')));
+        Assert.True(Until(() => built));
+        return frame;
+    }
+
+    static Mesh MeshOf(Component frame, string part) => frame.transform.Find(part).GetComponent<MeshFilter>().mesh;
+
+    static (float, float) Corner(Mesh mesh) => (mesh.vertices.Max(v => v.x), mesh.vertices.Max(v => v.y));
+
+    [Fact]
+    public void PartsAreInsetByTheMouldingAndTheMatAndTheTextureTilesWithTheGirth()
+    {
+        ShapeFrameManager frame = WoodFrame("'FrameThick':'0.03','PictureChinkWidth':'0.05','IsAppearCardboard':true,'IsAppearShadow':true");
+
+        Mesh moulding = MeshOf(frame, "Frames");
+        Assert.Equal((0.2f, 0.3f), Corner(moulding));
+        Assert.True(moulding.triangles.Length > 0 && moulding.triangles.Length % 3 == 0);
+        Assert.All(moulding.triangles, i => Assert.InRange(i, 0, moulding.vertices.Length - 1));
+        Assert.Equal((0.17f, 0.27f), Corner(MeshOf(frame, "Card Board")), new Near());
+        Assert.Equal((0.12f, 0.22f), Corner(MeshOf(frame, "Picture")), new Near());
+        Assert.Equal((0.17f, 0.27f), Corner(MeshOf(frame, "Back")), new Near());
+        Assert.False(frame.transform.Find("Front Back").gameObject.activeSelf);
+        Assert.True(frame.transform.Find("Shadow").gameObject.activeSelf);
+        // The perimeter of 0.4 by 0.6 is 2, and the texture repeats twice per unit of it.
+        Assert.Equal(4f, frame.transform.Find("Frames").GetComponent<MeshRenderer>().sharedMaterial.mainTextureScale.x, 4);
+    }
+
+    [Fact]
+    public void WithoutAMatThePictureReachesTheMouldingAndAFrontBackCoversIt()
+    {
+        ShapeFrameManager frame = WoodFrame("'FrameThick':'0.03','PictureChinkWidth':'0','IsAppearCardboard':false,'IsAppearShadow':false");
+
+        Assert.False(frame.transform.Find("Card Board").gameObject.activeSelf);
+        Assert.True(frame.transform.Find("Front Back").gameObject.activeSelf);
+        Assert.Equal((0.17f, 0.27f), Corner(MeshOf(frame, "Picture")), new Near());
+        Assert.Null(frame.transform.Find("Shadow"));
+    }
+
+    class Near : System.Collections.Generic.IEqualityComparer<(float, float)>
+    {
+        public bool Equals((float, float) a, (float, float) b) => Mathf.Abs(a.Item1 - b.Item1) < 1e-4f && Mathf.Abs(a.Item2 - b.Item2) < 1e-4f;
+
+        public int GetHashCode((float, float) a) => 0;
+    }
+}
