@@ -116,35 +116,28 @@ namespace Host
                 throw new Exception(go.name + " has no Slider");
             slider.value = value;
             PointerEventData data = new PointerEventData();
-            foreach (Component c in go.GetComponents<Component>())
-            {
-                if (c is IEndDragHandler end)
-                    end.OnEndDrag(data);
-            }
+            Send<IEndDragHandler>(go, end => end.OnEndDrag(data));
         }
 
         static void Drag(GameObject go, Vector2 delta)
         {
             Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
             PointerEventData data = new PointerEventData { position = at, pressPosition = at };
-            Component[] components = go.GetComponents<Component>();
-            foreach (Component c in components)
-            {
-                if (c is IBeginDragHandler begin)
-                    begin.OnBeginDrag(data);
-            }
+            Send<IBeginDragHandler>(go, begin => begin.OnBeginDrag(data));
             data.delta = delta;
             data.position = at + delta;
-            foreach (Component c in components)
-            {
-                if (c is IDragHandler drag)
-                    drag.OnDrag(data);
-            }
+            Send<IDragHandler>(go, drag => drag.OnDrag(data));
             data.delta = Vector2.zero;
-            foreach (Component c in components)
+            Send<IEndDragHandler>(go, end => end.OnEndDrag(data));
+        }
+
+        // An event to each of the object's components that handles it.
+        static void Send<T>(GameObject go, Action<T> handle)
+        {
+            foreach (Component c in go.GetComponents<Component>())
             {
-                if (c is IEndDragHandler end)
-                    end.OnEndDrag(data);
+                if (c is T handler)
+                    handle(handler);
             }
         }
 

@@ -1,4 +1,5 @@
-// The start's helpers for writing scene builders: UI objects, labels and wired buttons.
+// The start's helpers for writing scene builders: UI objects, labels, wired buttons and the parts
+// several scenes share.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -70,6 +71,22 @@ namespace Host
             return button;
         }
 
+        // A button whose click passes the button's own object (so a cloned list row passes the clone).
+        public static GameObject SelfButton(string name, Transform parent, UnityEngine.Object target, string method)
+        {
+            Button button = NewButton(name, parent);
+            button.onClick.AddPersistentListener(target, method, button.gameObject);
+            return button.gameObject;
+        }
+
+        // A click handler on an existing object.
+        public static Button OnClick(GameObject go, UnityEngine.Object target, string method)
+        {
+            Button button = go.AddComponent<Button>();
+            button.onClick.AddPersistentListener(target, method);
+            return button;
+        }
+
         // A plain (non-UI) object.
         public static GameObject Obj(string name, Transform parent, params Type[] components)
         {
@@ -81,19 +98,45 @@ namespace Host
             return go;
         }
 
-        // Stand-in helpers beyond the contract: a click handler on an existing object, and the loading overlay.
-        public static Button OnClick(GameObject go, UnityEngine.Object target, string method)
+        // A window waiting off-screen to the right, from where its manager slides it in.
+        public static GameObject Window(string name, Transform canvas)
         {
-            Button button = go.AddComponent<Button>();
-            button.onClick.AddPersistentListener(target, method);
-            return button;
+            GameObject window = Ui(name, canvas, typeof(Image));
+            window.transform.position = new Vector3(Screen.width * 1.5f, Screen.height / 2f, 0);
+            return window;
         }
 
-        public static Button OnClick(GameObject go, UnityEngine.Object target, string method, UnityEngine.Object argument)
+        // An InputField with its Text.
+        public static InputField Field(string name, Transform parent)
         {
-            Button button = go.AddComponent<Button>();
-            button.onClick.AddPersistentListener(target, method, argument);
-            return button;
+            InputField field = Ui(name, parent, typeof(Image)).AddComponent<InputField>();
+            field.textComponent = Label("Text", field.transform);
+            return field;
+        }
+
+        // "Viewport/Content" under a view; the view's ScrollRect, if it has one, gets both.
+        public static Transform Content(GameObject view, params Type[] contentComponents)
+        {
+            RectTransform viewport = (RectTransform)Ui("Viewport", view.transform).transform;
+            RectTransform content = (RectTransform)Ui("Content", viewport, contentComponents).transform;
+            ScrollRect scroll = view.GetComponent<ScrollRect>();
+            if (scroll != null)
+            {
+                scroll.viewport = viewport;
+                scroll.content = content;
+            }
+            return content;
+        }
+
+        // The hidden tip mask shown once per version (see Guide) and its close button.
+        public static GameObject TipMask(Transform canvas, string idName, string closeName = "Close")
+        {
+            GameObject tip = Ui("Tip Mask", canvas, typeof(Image));
+            Guide guide = tip.AddComponent<Guide>();
+            guide._idName = idName;
+            Button(closeName, tip.transform, guide, "CloseClicked");
+            tip.SetActive(false);
+            return tip;
         }
 
         // The object named "loading": a LoadingManager with its child Text "Progress".

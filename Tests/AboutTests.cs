@@ -8,9 +8,7 @@ public class AboutTests : AppTest
     public void MenuOpensTheVersionBoxWhichClosesAndUnloads()
     {
         Open("MainScene");
-        Do("click Menu");
-        Do("click About");
-        Player.Frame();
+        OpenFromMenu("About");
 
         Assert.Equal("AboutScene", ActiveScene);
         Assert.Equal("Ver. " + Helper.g_version, TextOf("About Window/Version"));
@@ -25,8 +23,7 @@ public class AboutTests : AppTest
     public void EscapeClosesItOnlyASecondAfterTheLastKey()
     {
         Open("MainScene");
-        Do("click Menu");
-        Do("click About");
+        OpenFromMenu("About");
         Wait(1.1f);
 
         Helper.LastPressKeyboardTime = Time.realtimeSinceStartup;

@@ -97,6 +97,44 @@ public abstract class AppTest : IDisposable
     }
 
     /// <summary>
+    /// Opens a product as the shop does and waits until its layout is built.
+    /// </summary>
+    protected void OpenProduct(int id)
+    {
+        Helper.g_productId = id;
+        Helper.g_productType = 1;
+        Open("GoodsScene");
+        Assert.True(Until(() => Find("Model Root/Frames") != null, 60));
+        Player.Frame();
+    }
+
+    /// <summary>
+    /// Opens the left menu and presses one of its items.
+    /// </summary>
+    protected void OpenFromMenu(string item)
+    {
+        Do("click Menu");
+        Do("click " + item);
+        Player.Frame();
+    }
+
+    /// <summary>
+    /// A copy of a frame prefab from the "frames" bundle, built from the frame's data (JSON with ' for ").
+    /// </summary>
+    protected static T BuildFrame<T>(string prefab, string data) where T : BaseFrameManager
+    {
+        UnityEngine.Object asset = null;
+        Helper.Instance.LoadAssetBundle<UnityEngine.Object>("frames", prefab, 1, loaded => asset = loaded);
+        Assert.True(Until(() => asset != null));
+        T frame = ((GameObject)UnityEngine.Object.Instantiate(asset)).GetComponent<T>();
+        bool built = false;
+        frame.OnLoadCompleted = f => built = true;
+        frame.InitJsonData(new JSONObject(data.Replace('\'', '"')));
+        Assert.True(Until(() => built));
+        return frame;
+    }
+
+    /// <summary>
     /// Runs a typed command; one that reports an error (no object at the path …) fails the test.
     /// </summary>
     protected void Do(string command)

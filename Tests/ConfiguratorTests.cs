@@ -34,7 +34,7 @@ public class ConfiguratorTests : AppTest
     [Fact]
     public void ProductFillsTheListsAndBuildsItsLayoutFromEachFramesMeshes()
     {
-        GoodsTests.OpenProduct(1001);
+        OpenProduct(1001);
         Assert.Equal((3, 3, 3, 2), (Items("Group ScrollView"), Items("Frame ScrollView"), Items("Size ScrollView"), Items("Mat ScrollView")));
         Assert.Equal("无卡纸黑框", Lists.Find("Frame ScrollView/Viewport/Content/2/Title").GetComponent<UnityEngine.UI.Text>().text);
 
@@ -53,7 +53,7 @@ public class ConfiguratorTests : AppTest
     [Fact]
     public void EachNewChoiceRebuildsTheLayout()
     {
-        GoodsTests.OpenProduct(1001);
+        OpenProduct(1001);
         Choose("Size Button", "Size ScrollView", 2, () => Frames().Length == 1 && Frames()[0].Width == 0.3f && Picture(Frames()[0]).width == 12);
         Choose("Border Button", "Frame ScrollView", 1, () => Frames().Length == 1 && Frames()[0] is RegularPolygonFrameManager);
         Choose("Mat Button", "Mat ScrollView", 1, () => Frames().Length == 1 && Frames()[0].transform.Find("Picture").GetComponent<MeshRenderer>().sharedMaterial.name == "Linen-S");
@@ -67,7 +67,7 @@ public class ConfiguratorTests : AppTest
     [Fact]
     public void SpacingSliderMovesTheColumnsOfGroupsWithSpacing()
     {
-        GoodsTests.OpenProduct(2001);
+        OpenProduct(2001);
         Assert.Equal(0.225f, Find(Layout + "/Row").transform.GetChild(2).localPosition.x, 4);
         Do("click Buttons/Spacing Button");
         Assert.Equal(5f, Find("Spacing View/Slider").GetComponent<UnityEngine.UI.Slider>().value);

@@ -13,9 +13,7 @@ public class FavoriteTests : AppTest
     public void MenuOpensSavedGoodsAndShopsWithTabsAndCloses()
     {
         StartSignedIn();
-        Do("click Menu");
-        Do("click Favorite");
-        Player.Frame();
+        OpenFromMenu("Favorite");
         Assert.Equal("FavoriteScene", ActiveScene);
 
         Assert.True(Until(() => Rows("Goods List") == 10 && Rows("Shop List") == 1));
@@ -67,8 +65,7 @@ public class FavoriteTests : AppTest
     {
         StartSignedIn();
         SignInElsewhere();
-        Do("click Menu");
-        Do("click Favorite");
+        OpenFromMenu("Favorite");
 
         Assert.True(Until(() => Shows("此账号已在其它设备登录\n请重新登录")));
         Assert.False(UserCenter.IsLogined);

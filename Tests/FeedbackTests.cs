@@ -8,9 +8,7 @@ public class FeedbackTests : AppTest
     public void MenuOpensTheFormWhichSendsAndCloses()
     {
         Open("MainScene");
-        Do("click Menu");
-        Do("click Feedback");
-        Player.Frame();
+        OpenFromMenu("Feedback");
         Assert.Equal("FeedbackScene", ActiveScene);
 
         Do("type Feedback Window/Content 好用");
@@ -26,9 +24,7 @@ public class FeedbackTests : AppTest
     public void ShortFieldsRefusalsAndNetworkErrorsShowTheirMessages()
     {
         StartSignedIn();
-        Do("click Menu");
-        Do("click Feedback");
-        Player.Frame();
+        OpenFromMenu("Feedback");
 
         Do("type Feedback Window/Content 好");
         Do("type Feedback Window/Contact 1");

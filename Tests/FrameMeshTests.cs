@@ -6,17 +6,9 @@ public class FrameMeshTests : AppTest
 {
     static ShapeFrameManager WoodFrame(string data)
     {
-        Object prefab = null;
-        Helper.Instance.LoadAssetBundle<Object>("frames", "Wood Frame", 1, asset => prefab = asset);
-        Assert.True(Until(() => prefab != null));
-        ShapeFrameManager frame = ((GameObject)Object.Instantiate(prefab)).GetComponent<ShapeFrameManager>();
-        bool built = false;
-        frame.OnLoadCompleted = f => built = true;
-        frame.InitJsonData(new JSONObject(("{'PictureMaterialBundleName':'materials','PictureMaterialName':'White Mat','PictureMaterialVersion':'1'," +
+        return BuildFrame<ShapeFrameManager>("Wood Frame", "{'PictureMaterialBundleName':'materials','PictureMaterialName':'White Mat','PictureMaterialVersion':'1'," +
             "'SectionBundleName':'sections','SectionName':'Flat Section','SectionVersion':'1','FrameMaterialBundleName':'materials','FrameMaterialName':'Wood','FrameMaterialVersion':'1'," +
-            "'ShapeBundleName':'shapes','ShapeName':'Rectangle','ShapeVersion':'1','Width':'0.4','Height':'0.6','Thick':'0.03','FrontInnerThick':'0.005','BackInnerThick':'0.005','CardboardThick':'0.002'," + data + "}").Replace('\'', '"')));
-        Assert.True(Until(() => built));
-        return frame;
+            "'ShapeBundleName':'shapes','ShapeName':'Rectangle','ShapeVersion':'1','Width':'0.4','Height':'0.6','Thick':'0.03','FrontInnerThick':'0.005','BackInnerThick':'0.005','CardboardThick':'0.002'," + data + "}");
     }
 
     static Mesh MeshOf(Component frame, string part) => frame.transform.Find(part).GetComponent<MeshFilter>().mesh;

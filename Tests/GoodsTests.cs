@@ -5,20 +5,9 @@ using Xunit;
 
 public class GoodsTests : AppTest
 {
-    /// <summary>
-    /// Opens a product as the shop does and waits until its layout is built.
-    /// </summary>
-    internal static void OpenProduct(int id)
-    {
-        Helper.g_productId = id;
-        Helper.g_productType = 1;
-        SceneManager.LoadScene("GoodsScene");
-        Player.Frame();
-        Assert.True(Until(() => Find("Model Root/Frames") != null, 60));
-        Player.Frame();
-    }
-
     static float PanelX => Find("MainPanel").transform.position.x;
+
+    static string Star => Find("Favorite Button").GetComponent<UnityEngine.UI.Image>().sprite.name;
 
     [Fact]
     public void ProductInfoSetsTheScreenAndEscapeGoesBackOneLevel()
@@ -26,7 +15,7 @@ public class GoodsTests : AppTest
         Helper.g_storeId = 0;
         OpenProduct(1001);
         Assert.Equal(1, Helper.g_storeId);
-        Assert.Equal("favorited", Find("Favorite Button").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal("favorited", Star);
         Assert.NotNull(Find("Taobao Button"));
         Assert.NotNull(Find("JD Button"));
         Assert.Null(Find("PDD Button"));
@@ -71,10 +60,10 @@ public class GoodsTests : AppTest
         UserCenter.IsLogined = true;
         Do("click Favorite Button");
         Assert.True(Until(() => Shows("取消收藏成功")));
-        Assert.Equal("favorite", Find("Favorite Button").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal("favorite", Star);
         Do("click Favorite Button");
         Assert.True(Until(() => Shows("收藏成功")));
-        Assert.Equal("favorited", Find("Favorite Button").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal("favorited", Star);
     }
 
     [Fact]

@@ -43,7 +43,7 @@ public class ScanTests : AppTest
         Type("12345AR12");
         Assert.Equal(2, Messages().FindAll(m => m == "输入错误\n请输入AR开头的试试码").Count);
         Type("AR9999999");
-        Assert.True(Until(() => Shows("试试码不存在\n请确认后重试")));
+        Assert.True(Until(() => Shows("该码不存在\n请确认后重试")));
         Type("AR7654321");
         Assert.True(Until(() => ActiveScene == "StoreScene"));
         Assert.Equal(2, Helper.g_storeId);

@@ -10,11 +10,8 @@ public class StartTests : AppTest
     [Fact]
     public void SignsInAndOpensTheMainScreen()
     {
-        Server.SetVersion("1.20", "0");
-        SignIn();
-        Open("StartScene");
+        StartSignedIn();
 
-        Assert.True(Until(() => ActiveScene == "MainScene"));
         Assert.True(UserCenter.IsLogined);
         Assert.Equal("1", UserCenter.UserId);
     }

@@ -21,8 +21,7 @@ public class StoreTests : AppTest
     public void SavedShopShowsItsCategoriesAndClosesBackToFavourites()
     {
         StartSignedIn();
-        Do("click Menu");
-        Do("click Favorite");
+        OpenFromMenu("Favorite");
         Assert.True(Until(() => Find("Shop List/Viewport/Content/1") != null));
         Do("click Shop List/Viewport/Content/1");
         Player.Frame();

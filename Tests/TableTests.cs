@@ -135,15 +135,7 @@ public class TableTests : AppTest
 
     static RegularPolygonFrameManager ReadyFrame()
     {
-        Object prefab = null;
-        Helper.Instance.LoadAssetBundle<Object>("frames", "Octagon Frame", 1, asset => prefab = asset);
-        Assert.True(Until(() => prefab != null));
-        RegularPolygonFrameManager frame = ((GameObject)Object.Instantiate(prefab)).GetComponent<RegularPolygonFrameManager>();
-        bool built = false;
-        frame.OnLoadCompleted = f => built = true;
-        frame.InitJsonData(Json("{'PictureMaterialBundleName':'materials','PictureMaterialName':'White Mat','PictureMaterialVersion':'1','SectionBundleName':'sections','SectionName':'Flat Section','SectionVersion':'1','FrameMaterialBundleName':'materials','FrameMaterialName':'Walnut','FrameMaterialVersion':'1','Width':'0.4','Height':'0.6','FrameThick':'0.025','Thick':'0.025','PictureChinkWidth':'0.04','FrontInnerThick':'0.005','BackInnerThick':'0.005','CardboardThick':'0.002','IsAppearCardboard':true,'ChamferAngle':'45','ShortEdgeIndentPercent':'0.2'}"));
-        Assert.True(Until(() => built));
-        return frame;
+        return BuildFrame<RegularPolygonFrameManager>("Octagon Frame", "{'PictureMaterialBundleName':'materials','PictureMaterialName':'White Mat','PictureMaterialVersion':'1','SectionBundleName':'sections','SectionName':'Flat Section','SectionVersion':'1','FrameMaterialBundleName':'materials','FrameMaterialName':'Walnut','FrameMaterialVersion':'1','Width':'0.4','Height':'0.6','FrameThick':'0.025','Thick':'0.025','PictureChinkWidth':'0.04','FrontInnerThick':'0.005','BackInnerThick':'0.005','CardboardThick':'0.002','IsAppearCardboard':true,'ChamferAngle':'45','ShortEdgeIndentPercent':'0.2'}");
     }
 
     [Fact]

@@ -12,17 +12,17 @@ public class ViewTests : AppTest
     static bool ModelShown => Find(Placed + "/Model") != null;
 
     // The tip was seen for this version, so the product's view starts as soon as its layout is built.
-    static void StartProduct()
+    void StartProduct()
     {
         PlayerPrefs.SetFloat("goods_tip", float.Parse(Helper.g_version));
-        GoodsTests.OpenProduct(1001);
+        OpenProduct(1001);
         Assert.True(Shows("AR 准备就绪"));
     }
 
     [Fact]
     public void TipMaskOncePerVersionThenTheGuideThenStart()
     {
-        GoodsTests.OpenProduct(1001);
+        OpenProduct(1001);
         Assert.Null(Find("AR Session Origin"));
         Do("click Tip Mask/Close Button");
         Assert.NotNull(Find("Picture Guide AR"));
@@ -32,7 +32,7 @@ public class ViewTests : AppTest
         Assert.NotNull(Find("AR Session Origin"));
         Assert.NotNull(Find("Move Device"));
 
-        GoodsTests.OpenProduct(1001);
+        OpenProduct(1001);
         Assert.Null(Find("Tip Mask"));
         Assert.True(Shows("AR 准备就绪"));
     }

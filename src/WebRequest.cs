@@ -27,26 +27,19 @@ public static class WebRequest
                 yield break;
             }
 
-            JSONObject data = null;
-            string error = null;
+            // Only the parse is guarded: a FormatException from onSuccess is the caller's own.
+            JSONObject data;
             try
             {
                 data = new JSONObject(request.downloadHandler.text);
             }
             catch (FormatException e)
             {
-                error = e.Message;
+                Debug.Log(path + ": " + e.Message);
+                onError?.Invoke(e.Message);
+                yield break;
             }
-
-            if (data == null)
-            {
-                Debug.Log(path + ": " + error);
-                onError?.Invoke(error);
-            }
-            else
-            {
-                onSuccess?.Invoke(data);
-            }
+            onSuccess?.Invoke(data);
         }
     }
 }

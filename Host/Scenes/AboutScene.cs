@@ -1,6 +1,5 @@
 // AboutScene: the version box, opened over the main screen.
 using UnityEngine;
-using UnityEngine.UI;
 using static Host.SceneKit;
 
 namespace Host
@@ -11,8 +10,7 @@ namespace Host
         {
             AboutManager manager = Obj("AboutManager", null).AddComponent<AboutManager>();
             Transform canvas = Canvas().transform;
-            GameObject window = Ui("About Window", canvas, typeof(Image));
-            window.transform.position = new Vector3(Screen.width * 1.5f, Screen.height / 2f, 0);
+            GameObject window = Window("About Window", canvas);
             manager._mainWindow = window;
             manager._versionText = Label("Version", window.transform);
             Button("Close", window.transform, manager, "CloseClicked");

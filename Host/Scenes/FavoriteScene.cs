@@ -16,8 +16,7 @@ namespace Host
             Ui("Background", canvas, typeof(Image));
             manager._root = root;
 
-            GameObject window = Ui("Favorite Window", canvas, typeof(Image));
-            window.transform.position = new Vector3(Screen.width * 1.5f, Screen.height / 2f, 0);
+            GameObject window = Window("Favorite Window", canvas);
             manager._mainWindow = window;
             Button("Close", window.transform, manager, "CloseClicked");
             manager._goodsTitle = Label("Goods Title", window.transform, "商品");
@@ -48,19 +47,13 @@ namespace Host
         // A scroll list whose content's child 0 is the inactive row template.
         static ScrollRectRef List(string name, Transform parent, Vector2 min, Vector2 max, FavoriteManager manager, string method, out GameObject template)
         {
-            GameObject go = Ui(name, parent, min, max);
-            Transform viewport = Ui("Viewport", go.transform).transform;
-            Transform content = Ui("Content", viewport, typeof(GridLayoutGroup)).transform;
-            ScrollRectRef list = go.AddComponent<ScrollRectRef>();
-            list.viewport = (RectTransform)viewport;
-            list.content = (RectTransform)content;
-            template = Ui("Item", content, typeof(Image));
-            OnClick(template, manager, method, template);
+            GameObject go = Ui(name, parent, min, max, typeof(ScrollRectRef));
+            template = SelfButton("Item", Content(go, typeof(GridLayoutGroup)), manager, method);
             Label("Title", template.transform);
             Label("Time", template.transform);
             Ui("Image", template.transform, typeof(Image), typeof(SDWebImage));
             template.SetActive(false);
-            return list;
+            return go.GetComponent<ScrollRectRef>();
         }
     }
 }

@@ -1,6 +1,5 @@
 // FeedbackScene: the feedback form, opened over the main screen.
 using UnityEngine;
-using UnityEngine.UI;
 using static Host.SceneKit;
 
 namespace Host
@@ -11,22 +10,14 @@ namespace Host
         {
             FeedbackManager manager = Obj("FeedbackManager", null).AddComponent<FeedbackManager>();
             Transform canvas = Canvas().transform;
-            GameObject window = Ui("Feedback Window", canvas, typeof(Image));
-            window.transform.position = new Vector3(Screen.width * 1.5f, Screen.height / 2f, 0);
+            GameObject window = Window("Feedback Window", canvas);
             manager._mainWindow = window;
-            manager._content = Field("Content", window.transform);
-            manager._contact = Field("Contact", window.transform);
+            // The form reads the fields' Text.
+            manager._content = Field("Content", window.transform).textComponent;
+            manager._contact = Field("Contact", window.transform).textComponent;
             Button("Submit", window.transform, manager, "SubmitClicked");
             Button("Close", window.transform, manager, "CloseClicked");
             manager._loading = Loading(canvas);
-        }
-
-        // An InputField with its Text; the form reads the Text.
-        static Text Field(string name, Transform parent)
-        {
-            InputField field = Ui(name, parent, typeof(Image)).AddComponent<InputField>();
-            field.textComponent = Label("Text", field.transform);
-            return field.textComponent;
         }
     }
 }

@@ -61,7 +61,7 @@ namespace Host
             Button("Photo Button", toolBar.transform, goods, "TakephotoClicked");
             Button("Config Button", toolBar.transform, goods, "MoreClicked");
             Button("Guide Button", toolBar.transform, view, "ShowGuide", true);
-            GameObject arButton = Self("AR Button", toolBar.transform, view, "ChangeArNormal");
+            GameObject arButton = SelfButton("AR Button", toolBar.transform, view, "ChangeArNormal");
             arButton.GetComponent<Image>().sprite = Resources.Load<Sprite>("Textures/ar");
             GameObject resetButton = Button("Reset Button", toolBar.transform, view, "Redo").gameObject;
             GameObject taobao = Ui("Taobao Button", toolBar.transform, typeof(Image), typeof(Button));
@@ -100,12 +100,9 @@ namespace Host
 
             GameObject guideAR = GuidePages("Picture Guide AR", canvas, view);
             GameObject guideNormal = GuidePages("Picture Guide Normal", canvas, view);
-            GameObject tipMask = Ui("Tip Mask", canvas, typeof(Image));
-            Guide tip = tipMask.AddComponent<Guide>();
-            tip._idName = "goods_tip";
+            GameObject tipMask = TipMask(canvas, "goods_tip", "Close Button");
+            tipMask.transform.Find("Close Button").GetComponent<Button>().onClick.AddPersistentListener(view, "ShowGuide", false);
             Label("Tip", tipMask.transform, "点击下方按钮查看使用指南");
-            Button("Close Button", tipMask.transform, tip, "CloseClicked").onClick.AddPersistentListener(view, "ShowGuide", false);
-            tipMask.SetActive(false);
 
             LoadingManager loading = Loading(canvas);
 
@@ -185,7 +182,7 @@ namespace Host
             Transform buttons = Ui("Buttons", parent, Vector2.zero, new Vector2(1, 0.2f)).transform;
             foreach (string name in new[] { "Group Button", "Border Button", "Size Button", "Mat Button", "Spacing Button" })
             {
-                GameObject button = Self(name, buttons, pictures, "ButtonClicked");
+                GameObject button = SelfButton(name, buttons, pictures, "ButtonClicked");
                 Ui("Icon", button.transform, typeof(Image));
             }
             pictures._spacingButton = buttons.Find("Spacing Button").gameObject;
@@ -195,35 +192,20 @@ namespace Host
         static Transform List(string name, Transform parent, PictureManager pictures, string method, out GameObject view)
         {
             view = Ui(name, parent, new Vector2(0, 0.2f), Vector2.one, typeof(ScrollRect));
-            GameObject viewport = Ui("Viewport", view.transform);
-            GameObject content = Ui("Content", viewport.transform, typeof(GridLayoutGroup));
-            view.GetComponent<ScrollRect>().viewport = viewport.GetComponent<RectTransform>();
-            view.GetComponent<ScrollRect>().content = content.GetComponent<RectTransform>();
-            GameObject item = Self("Item", content.transform, pictures, method);
+            GameObject item = SelfButton("Item", Content(view, typeof(GridLayoutGroup)), pictures, method);
             item.SetActive(false);
             return item.transform;
-        }
-
-        // A button whose click passes the button's own object.
-        static GameObject Self(string name, Transform parent, UnityEngine.Object target, string method)
-        {
-            GameObject button = Ui(name, parent, typeof(Image));
-            OnClick(button, target, method, button);
-            return button;
         }
 
         // A paged guide (ScrollRect + ScrollPageTool) closed by its button.
         static GameObject GuidePages(string name, Transform parent, ViewControler view)
         {
             GameObject guide = Ui(name, parent, typeof(Image), typeof(ScrollRect));
-            GameObject viewport = Ui("Viewport", guide.transform);
-            GameObject content = Ui("Content", viewport.transform);
+            Transform content = Content(guide);
             for (int i = 1; i <= 3; i++)
             {
-                Label("Page " + i, content.transform, "使用指南 " + i);
+                Label("Page " + i, content, "使用指南 " + i);
             }
-            guide.GetComponent<ScrollRect>().viewport = viewport.GetComponent<RectTransform>();
-            guide.GetComponent<ScrollRect>().content = content.GetComponent<RectTransform>();
             guide.GetComponent<ScrollRect>().vertical = false;
             guide.AddComponent<ScrollPageTool>();
             Button("Close Button", guide.transform, view, "HideGuide");

@@ -43,12 +43,7 @@ namespace Host
             Label("Cache Info", Button("Clear Cache", panel, manager, "ClearCacheClicked").transform);
             Button("About", panel, manager, "AboutClicked");
 
-            GameObject tip = Ui("Tip Mask", canvas, typeof(Image));
-            Guide guide = tip.AddComponent<Guide>();
-            guide._idName = "main_tip";
-            Button("Close", tip.transform, guide, "CloseClicked");
-            tip.SetActive(false);
-            manager._tipMask = tip;
+            manager._tipMask = TipMask(canvas, "main_tip");
         }
     }
 }

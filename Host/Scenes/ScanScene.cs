@@ -21,19 +21,11 @@ namespace Host
             Button("Album", canvas, manager, "LoadFromLocal");
             Button("Input Code", canvas, manager, "InputCodeClicked");
 
-            Transform window = Ui("Input Window", canvas, typeof(Image)).transform;
-            window.position = new Vector3(Screen.width * 1.5f, Screen.height / 2f, 0);
-            InputField input = Ui("Code", window, typeof(Image)).AddComponent<InputField>();
-            input.textComponent = Label("Text", input.transform);
-            Button("Confirm", window, manager, "InputCodeConfirm", input);
+            Transform window = Window("Input Window", canvas).transform;
+            Button("Confirm", window, manager, "InputCodeConfirm", Field("Code", window));
             Button("Return", window, manager, "ReturnClicked");
 
-            GameObject tip = Ui("Tip Mask", canvas, typeof(Image));
-            Guide guide = tip.AddComponent<Guide>();
-            guide._idName = "scan_tip";
-            Button("Close", tip.transform, guide, "CloseClicked");
-            tip.SetActive(false);
-            manager._tipMask = tip;
+            manager._tipMask = TipMask(canvas, "scan_tip");
         }
     }
 }

@@ -16,8 +16,7 @@ namespace Host
             Ui("Background", canvas, typeof(Image));
             manager._root = root;
 
-            Transform window = Ui("Store Window", canvas, typeof(Image)).transform;
-            window.position = new Vector3(Screen.width * 1.5f, Screen.height / 2f, 0);
+            Transform window = Window("Store Window", canvas).transform;
             manager._mainWindow = window.gameObject;
             Button("Close", window, manager, "CloseClicked");
             manager._storeImage = Ui("Store Image", window, typeof(Image));
@@ -27,22 +26,19 @@ namespace Host
             Label("Navi Text", manager.NaviView);
 
             // Category menu: child 0 of its content is the row template.
-            manager.MenuView = View("Menu View", window, new Vector2(0, 0), new Vector2(0.33f, 0.85f), out Transform menuContent);
-            GameObject menuItem = Ui("Menu Item", menuContent, typeof(Image));
-            OnClick(menuItem, manager, "MenuClicked", menuItem);
+            GameObject menuView = Ui("Menu View", window, new Vector2(0, 0), new Vector2(0.33f, 0.85f));
+            manager.MenuView = (RectTransform)menuView.transform;
+            GameObject menuItem = SelfButton("Menu Item", Content(menuView), manager, "MenuClicked");
             Label("Text", menuItem.transform);
             menuItem.SetActive(false);
             manager.menuItemPrefab = menuItem;
 
             // Tiles and products: a grid, child 0 the tile template.
-            manager.ContentView = View("Content View", window, new Vector2(0.33f, 0), new Vector2(1, 0.78f), out Transform content);
-            content.gameObject.AddComponent<GridLayoutGroup>();
-            ScrollRectRef scroll = manager.ContentView.gameObject.AddComponent<ScrollRectRef>();
-            scroll.viewport = (RectTransform)content.parent;
-            scroll.content = (RectTransform)content;
-            manager._scrollRectRef = scroll;
-            GameObject goodsItem = Ui("Goods Item", content, typeof(Image), typeof(GoodsItem));
-            OnClick(goodsItem, manager, "ItemClicked", goodsItem);
+            GameObject contentView = Ui("Content View", window, new Vector2(0.33f, 0), new Vector2(1, 0.78f), typeof(ScrollRectRef));
+            manager.ContentView = (RectTransform)contentView.transform;
+            manager._scrollRectRef = contentView.GetComponent<ScrollRectRef>();
+            GameObject goodsItem = SelfButton("Goods Item", Content(contentView, typeof(GridLayoutGroup)), manager, "ItemClicked");
+            goodsItem.AddComponent<GoodsItem>();
             Label("Title", goodsItem.transform);
             Ui("Image", Ui("ImageMask", goodsItem.transform, typeof(Image)).transform, typeof(Image), typeof(SDWebImage));
             goodsItem.SetActive(false);
@@ -51,14 +47,6 @@ namespace Host
             manager._emptyTip = Label("Empty Tip", window, "暂无商品").gameObject;
             manager._emptyTip.SetActive(false);
             manager._loading = Loading(canvas);
-        }
-
-        // A view with "Viewport/Content".
-        static RectTransform View(string name, Transform parent, Vector2 min, Vector2 max, out Transform content)
-        {
-            GameObject view = Ui(name, parent, min, max);
-            content = Ui("Content", Ui("Viewport", view.transform).transform).transform;
-            return (RectTransform)view.transform;
         }
     }
 }

@@ -14,23 +14,12 @@ public class SDImageCache
 
     public long DiskCacheSize()
     {
-        long size = 0;
-        if (Directory.Exists(Folder))
-        {
-            foreach (string file in Directory.GetFiles(Folder))
-            {
-                size += new FileInfo(file).Length;
-            }
-        }
-        return size;
+        return new Cache(Folder).spaceOccupied;
     }
 
     public void ClearDiskCache()
     {
-        if (Directory.Exists(Folder))
-        {
-            Directory.Delete(Folder, true);
-        }
+        new Cache(Folder).ClearCache();
     }
 
     internal byte[] Read(string url)
@@ -42,9 +31,7 @@ public class SDImageCache
     internal void Write(string url, byte[] data)
     {
         Directory.CreateDirectory(Folder);
-        string temp = PathOf(url) + "." + Guid.NewGuid().ToString("N");
-        File.WriteAllBytes(temp, data);
-        File.Move(temp, PathOf(url), true);
+        File.WriteAllBytes(PathOf(url), data);
     }
 
     static string PathOf(string url)

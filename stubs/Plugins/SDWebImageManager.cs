@@ -1,8 +1,6 @@
 // Replaces the SDWebImage plug-in's SDWebImageManager: loads a picture from the disk cache or the network into a Texture2D.
-using System;
-using System.Net.Http;
-using System.Threading.Tasks;
 using UnityEngine;
+using UnityEngine.Networking;
 
 public delegate void SDWebImageProgressBlock(long receivedSize, long expectedSize);
 
@@ -10,36 +8,26 @@ public delegate void SDWebImageCompletedBlock(SDWebImageDownloaderError error, T
 
 public class SDWebImageManager
 {
-    static readonly HttpClient Http = new HttpClient();
-
-    // Downloads on a worker thread; progress and completion are called on the main thread.
+    // Downloads through UnityWebRequest; progress and completion are called on the main thread, a frame or more later.
     // MemoryCache is accepted but pictures are not kept in memory.
     public void LoadImageWithURL(string url, SDWebImageOptions options, SDWebImageProgressBlock progress, SDWebImageCompletedBlock completion)
     {
-        bool disk = (options & SDWebImageOptions.DiskCache) != 0;
-        SDImageCache cache = Singleton<SDImageCache>.instance;
-        Task.Run(async () =>
+        SDImageCache cache = (options & SDWebImageOptions.DiskCache) != 0 ? Singleton<SDImageCache>.instance : null;
+        byte[] cached = cache != null ? cache.Read(url) : null;
+        if (cached != null)
         {
-            byte[] data = null;
-            string error = null;
-            try
+            Player.Post(() => Finish(url, cached, null, progress, completion));
+            return;
+        }
+        UnityWebRequest www = UnityWebRequest.Get(url);
+        www.SendWebRequest().completed += operation =>
+        {
+            if (www.error == null && cache != null)
             {
-                data = disk ? cache.Read(url) : null;
-                if (data == null)
-                {
-                    data = await Http.GetByteArrayAsync(url);
-                    if (disk)
-                    {
-                        cache.Write(url, data);
-                    }
-                }
+                cache.Write(url, www.downloadHandler.data);
             }
-            catch (Exception e)
-            {
-                error = e.Message;
-            }
-            Player.Post(() => Finish(url, data, error, progress, completion));
-        });
+            Finish(url, www.downloadHandler.data, www.error, progress, completion);
+        };
     }
 
     static void Finish(string url, byte[] data, string error, SDWebImageProgressBlock progress, SDWebImageCompletedBlock completion)

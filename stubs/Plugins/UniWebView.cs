@@ -1,9 +1,7 @@
 // Replaces the UniWebView plug-in: a web view that draws nothing; Load fetches the page over HTTP and reports how it went.
-using System;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Threading.Tasks;
 using UnityEngine;
+using UnityEngine.Networking;
 
 public class UniWebView : MonoBehaviour
 {
@@ -15,7 +13,6 @@ public class UniWebView : MonoBehaviour
     public event PageErrorReceivedDelegate OnPageErrorReceived;
     public event ShouldCloseDelegate OnShouldClose;
 
-    static readonly HttpClient Http = new HttpClient();
     static bool _allowAutoPlay;
     List<string> _urlSchemes = new List<string>();
 
@@ -32,35 +29,19 @@ public class UniWebView : MonoBehaviour
     public void Load(string url)
     {
         Debug.Log("UniWebView: loading " + url);
-        Task.Run(async () =>
-        {
-            int code;
-            string message;
-            try
-            {
-                using (HttpResponseMessage response = await Http.GetAsync(url))
-                {
-                    code = (int)response.StatusCode;
-                    message = response.ReasonPhrase;
-                }
-            }
-            catch (Exception e)
-            {
-                // Android's WebView reports a failed load with a negative code (-1: unknown error).
-                code = -1;
-                message = e.Message;
-            }
-            Player.Post(() => Loaded(url, code, message));
-        });
+        UnityWebRequest www = UnityWebRequest.Get(url);
+        www.SendWebRequest().completed += operation => Loaded(url, www);
     }
 
-    void Loaded(string url, int code, string message)
+    void Loaded(string url, UnityWebRequest www)
     {
         if (this == null)
         {
             return;
         }
-        Debug.Log("UniWebView: " + url + " answered " + code + " " + message);
+        // Android's WebView reports a failed load with a negative code (-1: unknown error).
+        int code = www.isNetworkError ? -1 : (int)www.responseCode;
+        Debug.Log("UniWebView: " + url + " answered " + code + " " + www.error);
         if (code >= 200 && code < 300)
         {
             if (OnPageFinished != null)
@@ -70,7 +51,7 @@ public class UniWebView : MonoBehaviour
         }
         else if (OnPageErrorReceived != null)
         {
-            OnPageErrorReceived(this, code, message);
+            OnPageErrorReceived(this, code, www.error);
         }
     }
 }

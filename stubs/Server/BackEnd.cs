@@ -197,7 +197,7 @@ namespace StubServer
                     return ProductList(Field(form, "catId"), Page(form));
                 case "Product/selectCode.php":
                     JsonNode code = _data["codes"][Field(form, "code")];
-                    return code == null ? Reply(false, "试试码不存在\n请确认后重试", null) : Reply(true, "", code.DeepClone());
+                    return code == null ? Reply(false, "该码不存在\n请确认后重试", null) : Reply(true, "", code.DeepClone());
                 case "Product/getProductInfo.php":
                     return ProductInfo(userId, Field(form, "goodsId"));
                 default:

@@ -4,13 +4,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (Object.IsNull(original))
             {
@@ -38,11 +37,6 @@ namespace UnityEngine
                 {
                     t.position = position.Value;
                     t.rotation = rotation.Value;
-                }
-                else if (parent is not null && worldPositionStays)
-                {
-                    t.position = source.m_Transform.position;
-                    t.rotation = source.m_Transform.rotation;
                 }
                 foreach (KeyValuePair<Object, Object> pair in map)
                 {
@@ -141,10 +135,6 @@ namespace UnityEngine
             if (t.IsValueType)
             {
                 return t.IsDefined(typeof(SerializableAttribute), false);
-            }
-            if (typeof(UnityEventBase).IsAssignableFrom(t))
-            {
-                return true;
             }
             return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
                 && !typeof(Delegate).IsAssignableFrom(t) && (t.Namespace is null || !t.Namespace.StartsWith("System"));

@@ -90,7 +90,7 @@ namespace UnityEngine
                 m_Wait = y;
                 m_WaitStart = Time.time;
                 m_EndOfFrame = y is WaitForEndOfFrame;
-                m_ResumeFrame = m_EndOfFrame && !(Player.s_InFrame && Player.s_EofFrame == Time.s_Frame) ? Time.s_Frame : Player.NextFrame;
+                m_ResumeFrame = m_EndOfFrame && Player.s_EofFrame != Time.s_Frame ? Time.s_Frame : Player.NextFrame;
                 return;
             }
         }

@@ -99,17 +99,7 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>()
-        {
-            foreach (Component c in m_Components)
-            {
-                if (c is T t && !c.m_Destroyed)
-                {
-                    return t;
-                }
-            }
-            return default;
-        }
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
         public Component GetComponent(Type type)
         {
@@ -126,14 +116,19 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
-            foreach (Component c in m_Components)
+            AddComponents(this, list);
+            return list.ToArray();
+        }
+
+        static void AddComponents<T>(GameObject go, List<T> list)
+        {
+            foreach (Component c in go.m_Components)
             {
                 if (c is T t && !c.m_Destroyed)
                 {
                     list.Add(t);
                 }
             }
-            return list.ToArray();
         }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
@@ -162,13 +157,7 @@ namespace UnityEngine
             {
                 return;
             }
-            foreach (Component c in go.m_Components)
-            {
-                if (c is T t && !c.m_Destroyed)
-                {
-                    list.Add(t);
-                }
-            }
+            AddComponents(go, list);
             foreach (Transform child in go.m_Transform.m_Children)
             {
                 Collect(child.m_GameObject, includeInactive, list);
@@ -182,7 +171,7 @@ namespace UnityEngine
             string[] parts = name.Trim('/').Split('/');
             foreach (SceneData scene in SceneManager.SearchOrder())
             {
-                foreach (GameObject root in scene.roots.ToArray())
+                foreach (GameObject root in scene.roots)
                 {
                     GameObject found = FindIn(root, parts, anchored);
                     if (found is not null)
@@ -200,7 +189,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            if (go.name == parts[parts.Length - 1] && PathEndsWith(go, parts, anchored))
+            if (PathEndsWith(go, parts, anchored))
             {
                 return go;
             }

@@ -27,9 +27,9 @@ namespace UnityEngine
         static List<GameObject> s_Touched = new List<GameObject>();
         static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         static readonly List<Object> s_PendingDestroy = new List<Object>();
-        internal static readonly List<Component> s_Live = new List<Component>();
+        static readonly List<Component> s_Live = new List<Component>();
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        internal static int s_DeferDepth;
+        static int s_DeferDepth;
         internal static int s_AssetDepth;
         internal static bool s_InFrame;
         internal static int s_EofFrame = -1;
@@ -84,11 +84,14 @@ namespace UnityEngine
                         break;
                     }
                 }
-                Broadcast("Update");
+                // Only the start loop above starts components, so one list serves the whole frame.
+                Component[] live = s_Live.ToArray();
+                Broadcast(live, "Update");
                 ResumeCoroutines(false);
                 RunInvokes();
-                Broadcast("LateUpdate");
-                Broadcast("OnGUI");
+                Broadcast(live, "LateUpdate");
+                GUI.Labels.Clear();
+                Broadcast(live, "OnGUI");
                 s_EofFrame = Time.s_Frame;
                 ResumeCoroutines(true);
                 for (int pass = 0; pass < 10 && s_PendingDestroy.Count > 0; pass++)
@@ -148,7 +151,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (SceneData scene in SceneManager.AllScenes())
+            foreach (SceneData scene in SceneManager.SearchOrder())
             {
                 foreach (GameObject go in scene.roots.ToArray())
                 {
@@ -278,9 +281,9 @@ namespace UnityEngine
 
         static bool IsRunning(Component c) => !c.m_Destroyed && c.m_OnEnableCalled;
 
-        static void Broadcast(string message)
+        static void Broadcast(Component[] live, string message)
         {
-            foreach (Component c in s_Live.ToArray())
+            foreach (Component c in live)
             {
                 if (c.m_Started && IsRunning(c))
                 {
@@ -324,11 +327,7 @@ namespace UnityEngine
             }
             if (!go.activeInHierarchy)
             {
-                if (c.m_OnEnableCalled)
-                {
-                    c.m_OnEnableCalled = false;
-                    Send(c, "OnDisable");
-                }
+                Disable(c);
                 if (c is MonoBehaviour mb)
                 {
                     StopCoroutines(mb);
@@ -346,12 +345,20 @@ namespace UnityEngine
                 }
             }
             bool want = !(c is Behaviour b) || b.m_Enabled;
-            if (want && !c.m_OnEnableCalled)
+            if (!want)
+            {
+                Disable(c);
+            }
+            else if (!c.m_OnEnableCalled)
             {
                 c.m_OnEnableCalled = true;
                 Send(c, "OnEnable");
             }
-            else if (!want && c.m_OnEnableCalled)
+        }
+
+        static void Disable(Component c)
+        {
+            if (c.m_OnEnableCalled)
             {
                 c.m_OnEnableCalled = false;
                 Send(c, "OnDisable");
@@ -434,11 +441,7 @@ namespace UnityEngine
             {
                 foreach (Component c in g.m_Components.ToArray())
                 {
-                    if (c.m_OnEnableCalled)
-                    {
-                        c.m_OnEnableCalled = false;
-                        Send(c, "OnDisable");
-                    }
+                    Disable(c);
                 }
             }
             foreach (GameObject g in all)
@@ -464,29 +467,25 @@ namespace UnityEngine
             {
                 foreach (Component c in g.m_Components)
                 {
-                    c.m_Destroyed = true;
-                    if (c is MonoBehaviour mb)
-                    {
-                        StopCoroutines(mb);
-                        CancelInvokes(mb);
-                    }
+                    MarkDestroyed(c);
                 }
             }
         }
 
         static void DestroyComponent(Component c)
         {
-            if (c.m_OnEnableCalled)
-            {
-                c.m_OnEnableCalled = false;
-                Send(c, "OnDisable");
-            }
+            Disable(c);
             if (c.m_Awoken)
             {
                 Send(c, "OnDestroy");
             }
-            c.m_Destroyed = true;
+            MarkDestroyed(c);
             c.m_GameObject?.m_Components.Remove(c);
+        }
+
+        static void MarkDestroyed(Component c)
+        {
+            c.m_Destroyed = true;
             if (c is MonoBehaviour mb)
             {
                 StopCoroutines(mb);
@@ -500,7 +499,7 @@ namespace UnityEngine
         {
             foreach (Coroutine co in s_Coroutines)
             {
-                if (co.m_Owner == mb)
+                if (ReferenceEquals(co.m_Owner, mb))
                 {
                     co.m_Done = true;
                 }

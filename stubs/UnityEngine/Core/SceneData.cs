@@ -7,7 +7,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name;
         public int handle;
-        public bool loaded = true;
         public readonly List<GameObject> roots = new List<GameObject>();
     }
 }

@@ -144,7 +144,7 @@ namespace UnityEngine.SceneManagement
             return s_Ddol != null && s_Ddol.handle == handle ? s_Ddol : null;
         }
 
-        // The order GameObject.Find searches: the active scene, the other loaded ones, DontDestroyOnLoad.
+        // Every scene, in the order GameObject.Find searches: the active one, the other loaded ones, DontDestroyOnLoad.
         internal static List<SceneData> SearchOrder()
         {
             List<SceneData> list = new List<SceneData>();
@@ -159,16 +159,6 @@ namespace UnityEngine.SceneManagement
                     list.Add(s);
                 }
             }
-            if (s_Ddol != null)
-            {
-                list.Add(s_Ddol);
-            }
-            return list;
-        }
-
-        internal static List<SceneData> AllScenes()
-        {
-            List<SceneData> list = new List<SceneData>(s_Loaded);
             if (s_Ddol != null)
             {
                 list.Add(s_Ddol);
@@ -201,7 +191,6 @@ namespace UnityEngine.SceneManagement
 
         static void DestroyScene(SceneData s)
         {
-            s.loaded = false;
             foreach (GameObject go in s.roots.ToArray())
             {
                 Player.DestroyNow(go);

@@ -5,26 +5,12 @@ namespace UnityEngine
 {
     public static class GUI
     {
-        // Stand-in only: the texts drawn by Label during the current (or last drawn) frame.
+        // Stand-in only: the texts drawn by Label during the last OnGUI pass; the player clears it
+        // before each pass.
         public static List<string> Labels = new List<string>();
-        private static int s_frame = -1;
-
-        static GUI()
-        {
-            Player.Resetting += () =>
-            {
-                Labels.Clear();
-                s_frame = -1;
-            };
-        }
 
         public static void Label(Rect position, string text, GUIStyle style)
         {
-            if (Time.frameCount != s_frame)
-            {
-                Labels.Clear();
-                s_frame = Time.frameCount;
-            }
             Labels.Add(text);
         }
     }

@@ -12,7 +12,7 @@ namespace UnityEngine
             {
                 for (int x = 0; x < dw; x++)
                 {
-                    dst[y * dw + x] = src != null ? src[(int)((long)y * sh / dh) * sw + (int)((long)x * sw / dw)] : default(Color32);
+                    dst[y * dw + x] = src[(int)((long)y * sh / dh) * sw + (int)((long)x * sw / dw)];
                 }
             }
         }

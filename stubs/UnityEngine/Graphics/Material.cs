@@ -8,8 +8,8 @@ namespace UnityEngine
         public Color color = Color.white;
         public string shader;
         public Texture mainTexture;
+        public Vector2 mainTextureOffset;
         private Dictionary<string, Vector2> _scales = new Dictionary<string, Vector2>();
-        private Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
 
         internal Material()
         {
@@ -22,19 +22,13 @@ namespace UnityEngine
             shader = source.shader;
             mainTexture = source.mainTexture;
             _scales = new Dictionary<string, Vector2>(source._scales);
-            _offsets = new Dictionary<string, Vector2>(source._offsets);
+            mainTextureOffset = source.mainTextureOffset;
         }
 
         public Vector2 mainTextureScale
         {
             get { return _scales.TryGetValue("_MainTex", out Vector2 v) ? v : Vector2.one; }
             set { SetTextureScale("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureOffset
-        {
-            get { return _offsets.TryGetValue("_MainTex", out Vector2 v) ? v : Vector2.zero; }
-            set { _offsets["_MainTex"] = value; }
         }
 
         public void SetTextureScale(string name, Vector2 value)

@@ -5,35 +5,13 @@ namespace UnityEngine
     {
         public static RenderTexture active;
 
-        private int _width;
-        private int _height;
-        private Color32[] _pixels;
-
         static RenderTexture()
         {
             Player.Resetting += () => active = null;
         }
 
-        public RenderTexture(int width, int height, int depth)
+        public RenderTexture(int width, int height, int depth) : base(width, height)
         {
-            _width = width;
-            _height = height;
-            _pixels = new Color32[width * height];
-        }
-
-        public override int width
-        {
-            get { return _width; }
-        }
-
-        public override int height
-        {
-            get { return _height; }
-        }
-
-        internal override Color32[] Pixels
-        {
-            get { return _pixels; }
         }
 
         public bool Create()

@@ -1,22 +1,25 @@
-// Stand-in for Unity's Texture: the base of Texture2D, RenderTexture and WebCamTexture.
+// Stand-in for Unity's Texture: the base of Texture2D, RenderTexture and WebCamTexture; a size and its pixels.
 namespace UnityEngine
 {
     public class Texture : Object
     {
-        public virtual int width
+        public int width { get; private set; }
+        public int height { get; private set; }
+
+        // The pixels, bottom row first.
+        internal Color32[] Pixels { get; private set; }
+
+        internal Texture(int width, int height)
         {
-            get { return 0; }
+            Resize(width, height);
         }
 
-        public virtual int height
+        // A new size with blank (transparent black) pixels.
+        internal void Resize(int width, int height)
         {
-            get { return 0; }
-        }
-
-        // The pixels, bottom row first; null means a blank picture.
-        internal virtual Color32[] Pixels
-        {
-            get { return null; }
+            this.width = width;
+            this.height = height;
+            Pixels = new Color32[width * height];
         }
     }
 }

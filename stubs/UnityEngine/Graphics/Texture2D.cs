@@ -13,48 +13,26 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        private int _width;
-        private int _height;
-        private Color32[] _pixels;
-
-        public Texture2D(int width, int height)
-        {
-            _width = width;
-            _height = height;
-            _pixels = new Color32[width * height];
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height)
+        public Texture2D(int width, int height) : base(width, height)
         {
         }
 
-        public override int width
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : base(width, height)
         {
-            get { return _width; }
-        }
-
-        public override int height
-        {
-            get { return _height; }
-        }
-
-        internal override Color32[] Pixels
-        {
-            get { return _pixels; }
         }
 
         public Color32[] GetPixels32()
         {
-            return (Color32[])_pixels.Clone();
+            return (Color32[])Pixels.Clone();
         }
 
         public void SetPixels32(Color32[] colors)
         {
-            if (colors.Length != _pixels.Length)
+            if (colors.Length != Pixels.Length)
             {
                 throw new ArgumentException("Array size must be at least width*height");
             }
-            Array.Copy(colors, _pixels, _pixels.Length);
+            Array.Copy(colors, Pixels, Pixels.Length);
         }
 
         public void Apply()
@@ -74,11 +52,11 @@ namespace UnityEngine
                 for (int x = 0; x < (int)source.width; x++)
                 {
                     int sx = x0 + x, sy = y0 + y, dx = destX + x, dy = destY + y;
-                    if (sx < 0 || sy < 0 || sx >= sw || sy >= sh || dx < 0 || dy < 0 || dx >= _width || dy >= _height)
+                    if (sx < 0 || sy < 0 || sx >= sw || sy >= sh || dx < 0 || dy < 0 || dx >= width || dy >= height)
                     {
                         continue;
                     }
-                    _pixels[dy * _width + dx] = src != null ? src[sy * sw + sx] : default(Color32);
+                    Pixels[dy * width + dx] = src != null ? src[sy * sw + sx] : default(Color32);
                 }
             }
         }
@@ -86,7 +64,7 @@ namespace UnityEngine
         public byte[] EncodeToJPG(int quality = 75)
         {
             MemoryStream stream = new MemoryStream();
-            new ImageWriter().WriteJpg(TopDownBytes(), _width, _height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, quality);
+            new ImageWriter().WriteJpg(TopDownBytes(), width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, quality);
             return stream.ToArray();
         }
 
@@ -102,15 +80,13 @@ namespace UnityEngine
             {
                 return false;
             }
-            _width = image.Width;
-            _height = image.Height;
-            _pixels = new Color32[_width * _height];
-            for (int y = 0; y < _height; y++)
+            Resize(image.Width, image.Height);
+            for (int y = 0; y < height; y++)
             {
-                for (int x = 0; x < _width; x++)
+                for (int x = 0; x < width; x++)
                 {
-                    int i = ((_height - 1 - y) * _width + x) * 4;
-                    _pixels[y * _width + x] = new Color32(image.Data[i], image.Data[i + 1], image.Data[i + 2], image.Data[i + 3]);
+                    int i = ((height - 1 - y) * width + x) * 4;
+                    Pixels[y * width + x] = new Color32(image.Data[i], image.Data[i + 1], image.Data[i + 2], image.Data[i + 3]);
                 }
             }
             return true;
@@ -118,13 +94,13 @@ namespace UnityEngine
 
         private byte[] TopDownBytes()
         {
-            byte[] bytes = new byte[_width * _height * 4];
-            for (int y = 0; y < _height; y++)
+            byte[] bytes = new byte[width * height * 4];
+            for (int y = 0; y < height; y++)
             {
-                for (int x = 0; x < _width; x++)
+                for (int x = 0; x < width; x++)
                 {
-                    Color32 c = _pixels[y * _width + x];
-                    int i = ((_height - 1 - y) * _width + x) * 4;
+                    Color32 c = Pixels[y * width + x];
+                    int i = ((height - 1 - y) * width + x) * 4;
                     bytes[i] = c.r;
                     bytes[i + 1] = c.g;
                     bytes[i + 2] = c.b;

@@ -15,18 +15,8 @@ namespace UnityEngine
 
         public bool isPlaying { get; private set; }
 
-        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)
+        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) : base(1280, 720)
         {
-        }
-
-        public override int width
-        {
-            get { return 1280; }
-        }
-
-        public override int height
-        {
-            get { return 720; }
         }
 
         public void Play()

@@ -15,26 +15,17 @@ namespace UnityEngine
 
         public static Cache defaultCache
         {
-            get { return new Cache(); }
-        }
-
-        internal static string Folder
-        {
-            get { return Path.Combine(Player.DataPath, "UnityCache"); }
+            get { return new Cache(Path.Combine(Player.DataPath, "UnityCache")); }
         }
 
         internal static string PathFor(string url, uint version)
         {
-            return Path.Combine(Folder, Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(url))) + "_" + version);
+            return Path.Combine(defaultCache.path, Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(url))) + "_" + version);
         }
 
         public static bool ClearCache()
         {
-            if (Directory.Exists(Folder))
-            {
-                Directory.Delete(Folder, true);
-            }
-            return true;
+            return defaultCache.ClearCache();
         }
     }
 }

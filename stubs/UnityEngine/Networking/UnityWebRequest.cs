@@ -133,7 +133,7 @@ namespace UnityEngine.Networking
                     }
                 }
                 isDone = true;
-                _operation.Complete();
+                _operation.RaiseCompleted();
             });
         }
 

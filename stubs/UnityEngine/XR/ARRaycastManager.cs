@@ -17,7 +17,7 @@ namespace UnityEngine.XR.ARFoundation
             Ray ray = camera.ScreenPointToRay(screenPoint);
             foreach (ARPlaneManager manager in Physics.Live<ARPlaneManager>())
             {
-                foreach (ARPlane plane in manager.Planes)
+                foreach (ARPlane plane in manager.trackables)
                 {
                     if (plane != null && new Plane(plane.transform.up, plane.transform.position).Raycast(ray, out float enter))
                     {
