@@ -92,7 +92,7 @@ namespace Host
                 throw new Exception(go.name + " has no Button");
             if (!button.interactable)
                 output.WriteLine(go.name + " is disabled");
-            button.Press();
+            Player.Frame(button.Press);
         }
 
         static void Type(List<string> words, TextWriter output)
@@ -101,12 +101,15 @@ namespace Host
             string text = string.Join(" ", rest);
             InputField field = go.GetComponent<InputField>();
             Text label = go.GetComponent<Text>();
-            if (field != null)
-                field.text = text;
-            else if (label != null)
-                label.text = text;
-            else
+            if (field == null && label == null)
                 throw new Exception(go.name + " has no InputField or Text");
+            Player.Frame(() =>
+            {
+                if (field != null)
+                    field.text = text;
+                else
+                    label.text = text;
+            });
         }
 
         static void Slide(GameObject go, float value)
@@ -114,21 +117,26 @@ namespace Host
             Slider slider = go.GetComponent<Slider>();
             if (slider == null)
                 throw new Exception(go.name + " has no Slider");
-            slider.value = value;
-            PointerEventData data = new PointerEventData();
-            Send<IEndDragHandler>(go, end => end.OnEndDrag(data));
+            Player.Frame(() =>
+            {
+                slider.value = value;
+                Send<IEndDragHandler>(go, end => end.OnEndDrag(new PointerEventData()));
+            });
         }
 
         static void Drag(GameObject go, Vector2 delta)
         {
             Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
             PointerEventData data = new PointerEventData { position = at, pressPosition = at };
-            Send<IBeginDragHandler>(go, begin => begin.OnBeginDrag(data));
-            data.delta = delta;
-            data.position = at + delta;
-            Send<IDragHandler>(go, drag => drag.OnDrag(data));
-            data.delta = Vector2.zero;
-            Send<IEndDragHandler>(go, end => end.OnEndDrag(data));
+            Player.Frame(() =>
+            {
+                Send<IBeginDragHandler>(go, begin => begin.OnBeginDrag(data));
+                data.delta = delta;
+                data.position = at + delta;
+                Send<IDragHandler>(go, drag => drag.OnDrag(data));
+                data.delta = Vector2.zero;
+                Send<IEndDragHandler>(go, end => end.OnEndDrag(data));
+            });
         }
 
         // An event to each of the object's components that handles it.

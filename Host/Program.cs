@@ -1,5 +1,5 @@
 // The start: sets up the back end and data folder, loads StartScene and runs frames at 60 per second,
-// taking typed commands between frames.
+// taking typed commands between frames; a typed input (click, type, slide, drag, key, touch) runs a frame of its own.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;

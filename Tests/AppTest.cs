@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Threading;
 using Host;
 using StubServer;
 using UnityEngine;
@@ -145,14 +147,37 @@ public abstract class AppTest : IDisposable
         Assert.False(output.ToString().StartsWith("error: "), command + ": " + output);
     }
 
+    /// <summary>
+    /// Runs frames until the condition holds. Times out once that much game time and a quarter of it
+    /// in real time have passed, so that work on other threads (network) gets a fair chance when
+    /// frames run fast.
+    /// </summary>
     protected static bool Until(Func<bool> condition, float seconds = 20)
     {
-        return Player.RunUntil(condition, seconds);
+        float end = Time.time + seconds;
+        Stopwatch watch = Stopwatch.StartNew();
+        while (true)
+        {
+            if (condition())
+            {
+                return true;
+            }
+            if (Time.time >= end && watch.Elapsed.TotalSeconds >= seconds / 4f)
+            {
+                return false;
+            }
+            Player.Frame();
+            Thread.Sleep(1);
+        }
     }
 
     protected static void Wait(float seconds)
     {
-        Player.Run(seconds);
+        int frames = (int)Math.Ceiling(seconds * 60f - 1e-3f);
+        for (int i = 0; i < frames; i++)
+        {
+            Player.Frame();
+        }
     }
 
     protected static GameObject Find(string path)

@@ -74,8 +74,14 @@ public class GoodsTests : AppTest
         foreach (string gravity in new[] { "1 0 0", "0 -1 0" })
         {
             Do("gravity " + gravity);
-            Do("click Photo Button");
-            Assert.Null(Find("Tool Bar"));
+            // The click's frame captures at its end and shows the buttons again, so look right after the press.
+            bool hidden = false;
+            Player.Frame(() =>
+            {
+                Find("Photo Button").GetComponent<UnityEngine.UI.Button>().Press();
+                hidden = Find("Tool Bar") == null;
+            });
+            Assert.True(hidden);
             Wait(1.1f);
             Assert.NotNull(Find("Tool Bar"));
             Assert.Equal(1620f, PanelX, 1);

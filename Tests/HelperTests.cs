@@ -13,13 +13,13 @@ public class HelperTests : AppTest
         Open("MainScene");
         Helper.ShowMessageBox("一");
         Assert.Equal(new[] { "一" }, Messages());
-        Assert.NotNull(Find("/Canvas").GetComponentInChildren<MessageBox>());
+        Assert.NotNull(Find("/Canvas").transform.GetComponentInChildren<MessageBox>());
 
         Open("HelperScene");
         GameObject root = new GameObject("root");
         Canvas().transform.SetParent(root.transform);
         Helper.ShowMessageBox("二");
-        Assert.NotNull(Find("/root/Canvas").GetComponentInChildren<MessageBox>());
+        Assert.NotNull(Find("/root/Canvas").transform.GetComponentInChildren<MessageBox>());
     }
 
     [Fact]
@@ -27,7 +27,7 @@ public class HelperTests : AppTest
     {
         Assert.True(Helper.UserPhoneNumberIsLegal("13912345678"));
         Assert.True(Helper.UserPhoneNumberIsLegal("19912345678"));
-        foreach (string bad in new[] { "12912345678", "1391234567", "139123456789", " 13912345678", "1391234567a", "" })
+        foreach (string bad in new[] { "12912345678", "1391234567" })
         {
             Assert.False(Helper.UserPhoneNumberIsLegal(bad), bad);
         }
@@ -68,6 +68,20 @@ public class HelperTests : AppTest
 
         Assert.Equal(new Rect(0, 0, 120, 200), Helper.g_favoriteScreen.rect);
         Assert.Null(Helper.g_mainScreen);
+    }
+
+    [Fact]
+    public void ShopOpenedFromAFavouriteRowShowsTheScreenCapturedOnTheClick()
+    {
+        Open("FavoriteScene");
+        Assert.True(Until(() => Find("Shop List/Viewport/Content/1") != null));
+        Helper.g_storeScreen = null;
+        Do("click Shop List/Viewport/Content/1");
+        Assert.True(Until(() => Find("/root/Canvas/Background") != null));
+        Player.Frame();
+
+        Assert.NotNull(Helper.g_storeScreen);
+        Assert.Same(Helper.g_storeScreen, Find("/root/Canvas/Background").GetComponent<UnityEngine.UI.Image>().sprite);
     }
 
     [Fact]

@@ -67,7 +67,7 @@ public class StartTests : AppTest
     public void RefusedStoragePermissionReopensAMandatoryUpdateElseGoesOn()
     {
         Server.SetVersion("1.50", "1");
-        Permission.Set(Permission.ExternalStorageWrite, false);
+        Permission.Set("android.permission.WRITE_EXTERNAL_STORAGE", false);
         Open("StartScene");
         Assert.True(Until(() => Find("Install Window") != null));
         Assert.EndsWith("\n(此版本不可忽略)", TextOf("Install Window/Info"));

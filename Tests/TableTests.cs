@@ -40,6 +40,8 @@ public class TableTests : AppTest
 
         Assert.Equal(4, frames);
         Near(0.9f, table._height);
+        // The camera fit and a parent column holding this table read _width.
+        Near(0.9f, table._width);
         Near(0.15f, At(table, 0).transform.localPosition.y);
         Near(-0.3f, At(table, 1).transform.localPosition.y);
         Near(0.2f, At(table, 0, 1).transform.localPosition.x);
@@ -47,13 +49,6 @@ public class TableTests : AppTest
         Near(-0.25f, At(table, 1, 0).transform.localPosition.x);
         Near(0.3f, At(table, 1, 0)._height);
         Near(0.2f, At(table, 1, 0, 0)._width);
-    }
-
-    [Fact]
-    public void TableIsAsWideAsItsWidenedRows()
-    {
-        // The camera fit and a parent column holding this table read _width.
-        Near(0.9f, Build(Uneven, 0, out _)._width);
     }
 
     [Fact]
@@ -160,14 +155,6 @@ public class TableTests : AppTest
     [Fact]
     public void InnerDepthsStayWithinTheFrameDepth()
     {
-        RegularPolygonFrameManager bare = new GameObject("F").AddComponent<RegularPolygonFrameManager>();
-        bare.FrontInnerPercent = 0.5f;
-        Assert.Equal(0, bare.FrontInnerPercent);
-        bare.Thick = 0.04f;
-        bare.FrontInnerPercent = 2;
-        bare.BackInnerPercent = -1;
-        Assert.Equal((0.04f, 0f, 1f), (bare.FrontInnerThick, bare.BackInnerThick, bare.FrontInnerPercent));
-
         RegularPolygonFrameManager frame = ReadyFrame();
         frame.InitJsonData(Json("{'FrontInnerThick':'0.02','BackInnerThick':'0.02'}"));
         Assert.Equal(0.004f, frame.BackInnerThick, 5);

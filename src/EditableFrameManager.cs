@@ -150,16 +150,6 @@ public abstract class EditableFrameManager : PictureFrameManager
         IsAppearShadow = ReadBool(data, "IsAppearShadow", IsAppearShadow);
         IsOuterFrameSmooth = ReadBool(data, "IsOuterFrameSmooth", IsOuterFrameSmooth);
         IsInnerFrameSmooth = ReadBool(data, "IsInnerFrameSmooth", IsInnerFrameSmooth);
-        if (data.HasField("FrameColor"))
-        {
-            JSONObject color = data["FrameColor"];
-            _frameColor = new Color(ToFloat(color[0]), ToFloat(color[1]), ToFloat(color[2]), color.Count > 3 ? ToFloat(color[3]) : 1);
-        }
-        if (data.HasField("FrameMaterialTextureScale"))
-        {
-            JSONObject scale = data["FrameMaterialTextureScale"];
-            _frameMaterialTextureScale = new Vector2(ToFloat(scale[0]), ToFloat(scale[1]));
-        }
 
         // The profile and the material load one after another; each arrival runs UpdateStatus
         // again, and the frame is built once everything is there.

@@ -51,11 +51,6 @@ public class LoadingManager : MonoBehaviour
 
     private void SetProgress(string text)
     {
-        // Only the start screen's overlay has a progress text.
-        Transform progress = transform.Find("Progress");
-        if (progress != null)
-        {
-            progress.GetComponent<Text>().text = text;
-        }
+        transform.Find("Progress").GetComponent<Text>().text = text;
     }
 }

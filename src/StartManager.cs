@@ -31,6 +31,7 @@ public class StartManager : MonoBehaviour
 
     public void JoinWeb()
     {
+        _haveDoneStep = 0;
         _loading.ShowLoading();
         _joinWeb.SetActive(false);
 

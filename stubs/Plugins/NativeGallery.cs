@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class NativeGallery
 {
-    public enum Permission { Denied = 0, Granted = 1, ShouldAsk = 2 }
+    public enum Permission { Denied = 0, Granted = 1 }
 
     public delegate void MediaSaveCallback(string error);
     public delegate void MediaPickCallback(string path);

@@ -4,7 +4,6 @@ using System;
 [Flags]
 public enum SDWebImageOptions
 {
-    None = 0,
     MemoryCache = 1,
     DiskCache = 2
 }

@@ -1,5 +1,5 @@
 // Replaces the UniWebView plug-in: a web view that draws nothing; Load fetches the page over HTTP and reports how it went.
-using System.Collections.Generic;
+// It has no close button, so it never raises OnShouldClose.
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -13,17 +13,12 @@ public class UniWebView : MonoBehaviour
     public event PageErrorReceivedDelegate OnPageErrorReceived;
     public event ShouldCloseDelegate OnShouldClose;
 
-    static bool _allowAutoPlay;
-    List<string> _urlSchemes = new List<string>();
-
     public static void SetAllowAutoPlay(bool flag)
     {
-        _allowAutoPlay = flag;
     }
 
     public void AddUrlScheme(string scheme)
     {
-        _urlSchemes.Add(scheme);
     }
 
     public void Load(string url)

@@ -5,8 +5,6 @@ namespace UnityEngine.Android
 {
     public struct Permission
     {
-        public const string ExternalStorageWrite = "android.permission.WRITE_EXTERNAL_STORAGE";
-
         static readonly Dictionary<string, bool> s_Table = new Dictionary<string, bool>();
 
         public static void Set(string permission, bool granted)

@@ -2,11 +2,9 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -56,7 +54,8 @@ namespace UnityEngine
             s_Posted.Enqueue(action);
         }
 
-        public static void Frame()
+        // input: what the user does in this frame, handed to the app during the update as the phone's input is.
+        public static void Frame(Action input = null)
         {
             s_InFrame = true;
             try
@@ -86,6 +85,7 @@ namespace UnityEngine
                 }
                 // Only the start loop above starts components, so one list serves the whole frame.
                 Component[] live = s_Live.ToArray();
+                Safe(input);
                 Broadcast(live, "Update");
                 ResumeCoroutines(false);
                 RunInvokes();
@@ -116,36 +116,6 @@ namespace UnityEngine
             {
                 s_InFrame = false;
                 Time.s_Frame++;
-            }
-        }
-
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Ceiling(seconds * 60f - 1e-3f);
-            for (int i = 0; i < frames; i++)
-            {
-                Frame();
-            }
-        }
-
-        // Times out once maxSeconds of game time and a quarter of that in real time have passed,
-        // so that work on other threads (network) gets a fair chance when frames run fast.
-        public static bool RunUntil(Func<bool> condition, float maxSeconds)
-        {
-            float end = Time.time + maxSeconds;
-            Stopwatch watch = Stopwatch.StartNew();
-            while (true)
-            {
-                if (condition())
-                {
-                    return true;
-                }
-                if (Time.time >= end && watch.Elapsed.TotalSeconds >= maxSeconds / 4f)
-                {
-                    return false;
-                }
-                Frame();
-                Thread.Sleep(1);
             }
         }
 

@@ -9,6 +9,5 @@ namespace UnityEngine
         public static float time => (float)(s_Frame / 60.0);
         public static float realtimeSinceStartup => time;
         public static float deltaTime => Step;
-        public static int frameCount => s_Frame;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's EventTrigger: calls the entries whose event type matches (drag events only).
+// Stand-in for Unity's EventTrigger: calls the entries whose event type matches (the end of a drag only).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -7,12 +7,10 @@ namespace UnityEngine.EventSystems
 {
     public enum EventTriggerType
     {
-        Drag = 5,
-        BeginDrag = 13,
         EndDrag = 14
     }
 
-    public class EventTrigger : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class EventTrigger : MonoBehaviour, IEndDragHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -35,16 +33,6 @@ namespace UnityEngine.EventSystems
                 if (triggers[i].eventID == id && triggers[i].callback != null)
                     triggers[i].callback.Invoke(eventData);
             }
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.BeginDrag, eventData);
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.Drag, eventData);
         }
 
         public virtual void OnEndDrag(PointerEventData eventData)

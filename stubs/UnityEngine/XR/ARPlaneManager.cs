@@ -27,9 +27,9 @@ namespace UnityEngine.XR.ARFoundation
             }
         }
 
-        internal override void RaiseChanged(List<ARPlane> added, List<ARPlane> removed)
+        internal override void RaiseChanged(List<ARPlane> added)
         {
-            planesChanged?.Invoke(new ARPlanesChangedEventArgs(added, new List<ARPlane>(), removed));
+            planesChanged?.Invoke(new ARPlanesChangedEventArgs(added));
         }
     }
 }

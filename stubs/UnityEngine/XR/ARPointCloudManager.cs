@@ -9,9 +9,9 @@ namespace UnityEngine.XR.ARFoundation
         public GameObject pointCloudPrefab;
         public event Action<ARPointCloudChangedEventArgs> pointCloudsChanged;
 
-        internal override void RaiseChanged(List<ARPointCloud> added, List<ARPointCloud> removed)
+        internal override void RaiseChanged(List<ARPointCloud> added)
         {
-            pointCloudsChanged?.Invoke(new ARPointCloudChangedEventArgs(added, new List<ARPointCloud>(), removed));
+            pointCloudsChanged?.Invoke(new ARPointCloudChangedEventArgs(added));
         }
     }
 }

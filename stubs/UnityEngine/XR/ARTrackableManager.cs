@@ -13,7 +13,7 @@ namespace UnityEngine.XR.ARFoundation
         }
 
         // Raises the manager's changed event.
-        internal abstract void RaiseChanged(List<TTrackable> added, List<TTrackable> removed);
+        internal abstract void RaiseChanged(List<TTrackable> added);
 
         // A trackable found at point: a copy of the prefab (or a bare object) under this object.
         internal void Add(GameObject prefab, string name, Vector3 point)
@@ -27,19 +27,17 @@ namespace UnityEngine.XR.ARFoundation
                 trackable = go.AddComponent<TTrackable>();
             }
             _found.Add(trackable);
-            RaiseChanged(new List<TTrackable> { trackable }, new List<TTrackable>());
+            RaiseChanged(new List<TTrackable> { trackable });
         }
 
         // Removes every trackable (for ARSession.Reset).
         internal void RemoveAll()
         {
-            List<TTrackable> removed = new List<TTrackable>(_found);
-            _found.Clear();
-            foreach (TTrackable trackable in removed)
+            foreach (TTrackable trackable in _found)
             {
                 Destroy(trackable.gameObject);
             }
-            RaiseChanged(new List<TTrackable>(), removed);
+            _found.Clear();
         }
     }
 }

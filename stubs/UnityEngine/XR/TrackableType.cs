@@ -6,7 +6,6 @@ namespace UnityEngine.XR.ARSubsystems
     [Flags]
     public enum TrackableType
     {
-        None = 0,
         PlaneWithinPolygon = 1,
         PlaneWithinBounds = 2,
         PlaneWithinInfinity = 4,
