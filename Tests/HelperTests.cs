@@ -92,10 +92,10 @@ public class HelperTests : AppTest
         Helper.Instance.LoadAssetBundle<Object>("materials", "Wood", 1, asset => loaded.Add(asset.name));
         Helper.Instance.LoadAssetBundle<Object>("sections", "Flat Section", 1, new GameObject("P"), (asset, parent) => loaded.Add(parent.name));
 
+        Assert.True(Until(() => Shows("加载资源失败\n\n请重试或更新App版本")));
         Assert.True(Until(() => loaded.Count == 2));
         Wait(0.1f);
         Assert.Equal(new[] { "Wood", "P" }, loaded);
-        Assert.Contains("加载资源失败\n\n请重试或更新App版本", Messages());
         string[] steps = Log.ToString().Split('\n').Where(l => l.StartsWith("Start: ") || l.StartsWith("End: ")).Select(l => l.Split(' ')[0]).ToArray();
         Assert.Equal(new[] { "Start:", "Start:", "End:", "Start:", "End:" }, steps);
     }

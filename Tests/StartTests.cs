@@ -23,8 +23,9 @@ public class StartTests : AppTest
         WebRequest.ApiUrl = "http://127.0.0.1:1/";
         Open("StartScene");
 
-        Assert.True(Until(() => Find("Retry") != null));
-        Assert.Contains("网络不给力，请点击重试。", Messages());
+        Assert.True(Until(() => Messages().Count == 2));
+        Assert.All(Messages(), text => Assert.Equal("网络不给力，请点击重试。", text));
+        Assert.NotNull(Find("Retry"));
 
         WebRequest.ApiUrl = Server.Url;
         Do("click Retry");
