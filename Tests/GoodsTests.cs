@@ -37,6 +37,16 @@ public class GoodsTests : AppTest
     }
 
     [Fact]
+    public void ShopPageThatFailsToLoadShowsItsMessageAndTakesTheLoadingAway()
+    {
+        OpenProduct(1001);
+        Server.Dispose();
+        Do("click Taobao Button");
+        Assert.True(Until(() => Shows("加载错误，请确认已安装程序并重试")));
+        Assert.Null(Find("loading"));
+    }
+
+    [Fact]
     public void UnknownProductShowsItsMessageAndKeepsTheButtonsIdle()
     {
         Helper.g_productId = 9999;
@@ -71,6 +81,7 @@ public class GoodsTests : AppTest
     {
         OpenProduct(1001);
         string gallery = Path.Combine(Player.DataPath, "Gallery", "试试");
+        Texture2D first = null;
         foreach (string gravity in new[] { "1 0 0", "0 -1 0" })
         {
             Do("gravity " + gravity);
@@ -82,6 +93,9 @@ public class GoodsTests : AppTest
                 hidden = Find("Tool Bar") == null;
             });
             Assert.True(hidden);
+            // A new photo frees the one before.
+            Assert.True(first == null);
+            first = Find("Photo").GetComponent<UnityEngine.UI.Image>().overrideSprite.texture;
             Wait(1.1f);
             Assert.NotNull(Find("Tool Bar"));
             Assert.Equal(1620f, PanelX, 1);

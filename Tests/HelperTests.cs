@@ -101,6 +101,16 @@ public class HelperTests : AppTest
     }
 
     [Fact]
+    public void CallbackThatThrowsLetsTheNextBundleLoadRun()
+    {
+        string last = null;
+        Helper.Instance.LoadAssetBundle<Object>("materials", "Wood", 1, asset => throw new System.InvalidOperationException());
+        Helper.Instance.LoadAssetBundle<Object>("sections", "Flat Section", 1, new GameObject("P"), (asset, parent) => throw new System.InvalidOperationException());
+        Helper.Instance.LoadAssetBundle<Object>("materials", "Walnut", 1, asset => last = asset.name);
+        Assert.True(Until(() => last == "Walnut"));
+    }
+
+    [Fact]
     public void LayerChangeReachesTheWholeTreeOrNothing()
     {
         GameObject root = new GameObject("R");

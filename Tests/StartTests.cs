@@ -35,6 +35,16 @@ public class StartTests : AppTest
     }
 
     [Fact]
+    public void VersionCallAnsweringFailureShowsRetry()
+    {
+        Server.SetVersion(null, "0");
+        Open("StartScene");
+        Assert.True(Until(() => Shows("网络不给力，请点击重试。")));
+        Assert.NotNull(Find("Retry"));
+        Assert.Null(Find("loading"));
+    }
+
+    [Fact]
     public void NewerVersionOpensTheInstallWindowWhoseIgnoreOpensTheMainScreen()
     {
         SignIn();

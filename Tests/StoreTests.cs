@@ -55,6 +55,10 @@ public class StoreTests : AppTest
         Do("click Menu View/Viewport/Content/0");
         Assert.Equal("实木画框", TextOf("Navi Text"));
         Assert.True(Until(() => Tiles() == 2));
+        // The tiles have no product list: pulling either way loads nothing over them.
+        Do("drag Content View 0 -300");
+        Do("drag Content View 0 300");
+        Assert.False(Until(() => Tiles() != 2, 1));
 
         Do("click Menu View/Viewport/Content/2");
         Assert.True(Until(() => Find("Store Window/Empty Tip") != null));

@@ -195,6 +195,7 @@ public class GoodsManager : MonoBehaviour
         {
             Texture2D newTexture = Helper.rotateTexture(_photoView.overrideSprite.texture, _orientation == Orientation.TurnRight);
             NativeGallery.SaveImageToGallery(newTexture, "试试", "TryTry {0}.jpg", MediaSaveCallback);
+            Destroy(newTexture);
         }
     }
 
@@ -242,6 +243,13 @@ public class GoodsManager : MonoBehaviour
         image.ReadPixels(new Rect(0, 0, w, h), 0, 0);
         image.Apply();
         Sprite sprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), new Vector2(0.5f, 0.5f));
+        // The previous capture is no longer shown, so its sprite and texture are freed. Without
+        // an override the image answers its own sprite, which stays.
+        if (_photoView.overrideSprite != _photoView.sprite)
+        {
+            Destroy(_photoView.overrideSprite.texture);
+            Destroy(_photoView.overrideSprite);
+        }
         _photoView.overrideSprite = sprite;
         double tx = Input.gyro.gravity.x;
         double ty = Input.gyro.gravity.y;
@@ -344,6 +352,7 @@ public class GoodsManager : MonoBehaviour
         _webView.OnPageErrorReceived += (UniWebView webView, int errorCode, string errorMessage) =>
             {
                 Destroy(_webView);
+                _loading.HideLoading();
                 Helper.ShowMessageBox("加载错误，请确认已安装程序并重试");
             };
         _webView.OnShouldClose += (UniWebView webView) =>

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -11,7 +12,7 @@ public class Guide : MonoBehaviour
     public void CloseClicked()
     {
         // Remembers this version, so the tip comes back only after an update.
-        PlayerPrefs.SetFloat(_idName, float.Parse(Helper.g_version));
+        PlayerPrefs.SetFloat(_idName, float.Parse(Helper.g_version, CultureInfo.InvariantCulture));
         gameObject.SetActive(false);
     }
 }

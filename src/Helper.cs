@@ -226,52 +226,59 @@ public class Helper : MonoSingletion<Helper>
     IEnumerator LoadAssetBundleAsync(string bundleName, string assetName, uint version, LoadCompleted<UnityEngine.Object> loadCompleted)
     {
         // Both overloads share this static lock, so only one download and load runs at a time.
-        // Every exit path must clear it, or later loads wait forever.
+        // The finally clears it on every exit path, a throwing callback included, or later loads
+        // would wait forever.
         yield return new WaitUntil(() => !m_LoadAssetBundleLock);
         m_LoadAssetBundleLock = true;
-
-        while (!Caching.ready) yield return null;
-
-        Debug.Log("Start: " + bundleName + " | " + assetName);
-
-        string url = AssetBundleUrl + bundleName;
-
-        // The version keys Unity's bundle cache, so the same name and version reuse the cached
-        // copy and a new version downloads again. CRC 0 skips checksum validation.
-        using (UnityWebRequest uwr = UnityWebRequestAssetBundle.GetAssetBundle(url, version, 0))
+        try
         {
-            yield return uwr.SendWebRequest();
+            while (!Caching.ready) yield return null;
 
-            if (uwr.isNetworkError || uwr.isHttpError) // 资源下载失败
+            Debug.Log("Start: " + bundleName + " | " + assetName);
+
+            string url = AssetBundleUrl + bundleName;
+
+            // The version keys Unity's bundle cache, so the same name and version reuse the cached
+            // copy and a new version downloads again. CRC 0 skips checksum validation.
+            using (UnityWebRequest uwr = UnityWebRequestAssetBundle.GetAssetBundle(url, version, 0))
             {
-                Helper.ShowMessageBox("加载资源失败\n\n请重试或更新App版本");
+                yield return uwr.SendWebRequest();
 
-                Debug.Log(uwr.error);
-                m_LoadAssetBundleLock = false;
+                if (uwr.isNetworkError || uwr.isHttpError) // 资源下载失败
+                {
+                    Helper.ShowMessageBox("加载资源失败\n\n请重试或更新App版本");
+
+                    Debug.Log(uwr.error);
+                    m_LoadAssetBundleLock = false;
+                }
+                else // 资源下载成功
+                {
+                    while (!Caching.ready) yield return null;
+                    AssetBundle bundle = DownloadHandlerAssetBundle.GetContent(uwr);
+
+                    while (!Caching.ready) yield return null;
+                    AssetBundleRequest request = bundle.LoadAssetAsync(assetName);
+                    yield return request;
+
+                    while (!request.isDone || !Caching.ready) yield return null;
+                    var loadedAsset = request.asset;
+                    // The callback runs before Unload(false), which frees the bundle but keeps objects
+                    // already loaded from it, so the asset stays usable.
+                    loadCompleted?.Invoke(loadedAsset);
+
+                    yield return new WaitForFixedUpdate();
+                    bundle.Unload(false);
+
+                    while (!Caching.ready) yield return null;
+                    m_LoadAssetBundleLock = false;
+
+                    Debug.Log("End: " + bundleName + " | " + assetName);
+                }
             }
-            else // 资源下载成功
-            {
-                while (!Caching.ready) yield return null;
-                AssetBundle bundle = DownloadHandlerAssetBundle.GetContent(uwr);
-
-                while (!Caching.ready) yield return null;
-                AssetBundleRequest request = bundle.LoadAssetAsync(assetName);
-                yield return request;
-
-                while (!request.isDone || !Caching.ready) yield return null;
-                var loadedAsset = request.asset;
-                // The callback runs before Unload(false), which frees the bundle but keeps objects
-                // already loaded from it, so the asset stays usable.
-                loadCompleted?.Invoke(loadedAsset);
-
-                yield return new WaitForFixedUpdate();
-                bundle.Unload(false);
-
-                while (!Caching.ready) yield return null;
-                m_LoadAssetBundleLock = false;
-
-                Debug.Log("End: " + bundleName + " | " + assetName);
-            }
+        }
+        finally
+        {
+            m_LoadAssetBundleLock = false;
         }
     }
 
@@ -281,44 +288,50 @@ public class Helper : MonoSingletion<Helper>
         // Same sequence as the overload above; parent is only handed to the callback.
         yield return new WaitUntil(() => !m_LoadAssetBundleLock);
         m_LoadAssetBundleLock = true;
-
-        while (!Caching.ready) yield return null;
-
-        Debug.Log("Start: " + bundleName + " | " + assetName);
-
-        string url = AssetBundleUrl + bundleName;
-
-        using (UnityWebRequest uwr = UnityWebRequestAssetBundle.GetAssetBundle(url, version, 0))
+        try
         {
-            yield return uwr.SendWebRequest();
+            while (!Caching.ready) yield return null;
 
-            if (uwr.isNetworkError || uwr.isHttpError) // 资源下载失败
+            Debug.Log("Start: " + bundleName + " | " + assetName);
+
+            string url = AssetBundleUrl + bundleName;
+
+            using (UnityWebRequest uwr = UnityWebRequestAssetBundle.GetAssetBundle(url, version, 0))
             {
-                Helper.ShowMessageBox("加载资源失败\n\n请重试或更新App版本");
+                yield return uwr.SendWebRequest();
 
-                Debug.Log(uwr.error);
-                m_LoadAssetBundleLock = false;
+                if (uwr.isNetworkError || uwr.isHttpError) // 资源下载失败
+                {
+                    Helper.ShowMessageBox("加载资源失败\n\n请重试或更新App版本");
+
+                    Debug.Log(uwr.error);
+                    m_LoadAssetBundleLock = false;
+                }
+                else // 资源下载成功
+                {
+                    while (!Caching.ready) yield return null;
+                    AssetBundle bundle = DownloadHandlerAssetBundle.GetContent(uwr);
+
+                    while (!Caching.ready) yield return null;
+                    AssetBundleRequest request = bundle.LoadAssetAsync(assetName);
+                    yield return request;
+                    while (!request.isDone || !Caching.ready) yield return null;
+                    var loadedAsset = request.asset;
+                    loadCompleted?.Invoke(loadedAsset, parent);
+
+                    yield return new WaitForFixedUpdate();
+                    bundle.Unload(false);
+
+                    while (!Caching.ready) yield return null;
+                    m_LoadAssetBundleLock = false;
+
+                    Debug.Log("End: " + bundleName + " | " + assetName);
+                }
             }
-            else // 资源下载成功
-            {
-                while (!Caching.ready) yield return null;
-                AssetBundle bundle = DownloadHandlerAssetBundle.GetContent(uwr);
-
-                while (!Caching.ready) yield return null;
-                AssetBundleRequest request = bundle.LoadAssetAsync(assetName);
-                yield return request;
-                while (!request.isDone || !Caching.ready) yield return null;
-                var loadedAsset = request.asset;
-                loadCompleted?.Invoke(loadedAsset, parent);
-
-                yield return new WaitForFixedUpdate();
-                bundle.Unload(false);
-
-                while (!Caching.ready) yield return null;
-                m_LoadAssetBundleLock = false;
-
-                Debug.Log("End: " + bundleName + " | " + assetName);
-            }
+        }
+        finally
+        {
+            m_LoadAssetBundleLock = false;
         }
     }
 

@@ -5,6 +5,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using System.Collections;
+using System.Globalization;
 
 public class MainManager : MonoBehaviour {
 
@@ -23,7 +25,7 @@ public class MainManager : MonoBehaviour {
 	private float screenWidth;
 	private float screenHeight;
 	
-	void Start () {
+	IEnumerator Start () {
 		loading.SetActive(false);
 
 		SceneManager.activeSceneChanged += OnSceneActived;
@@ -58,7 +60,7 @@ public class MainManager : MonoBehaviour {
 
 		Text cacheInfo = GameObject.Find("Cache Info").GetComponent<Text>();
 		
-		while(!Caching.ready) {}
+		while(!Caching.ready) yield return null;
 		// Adds the asset-bundle cache and the image disk cache, then converts bytes to megabytes.
 		// For example, 5,242,880 bytes shows as "5.00M".
 		cacheInfo.text = ((Caching.defaultCache.spaceOccupied + Singleton<SDImageCache>.instance.DiskCacheSize()) / (1024.0f * 1024.0f)).ToString("#0.00") + "M";
@@ -69,7 +71,7 @@ public class MainManager : MonoBehaviour {
 
 		// Shows the guide only when the app version is newer than the one stored under the guide's
 		// id. A missing key reads as 0, so the guide appears on first run.
-		if (float.Parse(Helper.g_version) > PlayerPrefs.GetFloat(_tipMask.GetComponent<Guide>()._idName)) {
+		if (float.Parse(Helper.g_version, CultureInfo.InvariantCulture) > PlayerPrefs.GetFloat(_tipMask.GetComponent<Guide>()._idName)) {
 			_tipMask.SetActive(true);
 		}
 	}

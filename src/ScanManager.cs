@@ -2,6 +2,7 @@ using Baidu.Aip.Ocr;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -19,9 +20,9 @@ public class ScanManager : MonoBehaviour
     private bool _inputWindowAppear = false;
 
     private Thread _thread;
-    private bool _haveReceiveResult;
+    private volatile bool _haveReceiveResult;
     private string _code;
-    private bool _haveError;
+    private volatile bool _haveError;
     private string _errorMessage;
 
     #region BaiDu
@@ -47,7 +48,7 @@ public class ScanManager : MonoBehaviour
         _loading.ShowLoading();
         Invoke("DelayRun", 1f);
 
-        if (float.Parse(Helper.g_version) > PlayerPrefs.GetFloat(_tipMask.GetComponent<Guide>()._idName))
+        if (float.Parse(Helper.g_version, CultureInfo.InvariantCulture) > PlayerPrefs.GetFloat(_tipMask.GetComponent<Guide>()._idName))
         {
             _tipMask.SetActive(true);
         }

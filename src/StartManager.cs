@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Android;
 using UnityEngine.Networking;
 using System.IO;
+using System.Globalization;
 using UnityEngine.UI;
 
 public class StartManager : MonoBehaviour
@@ -79,7 +80,7 @@ public class StartManager : MonoBehaviour
 					}
 					else
 					{
-                        if (float.Parse(data["data"]["version"].str) > float.Parse(Helper.g_version))
+                        if (float.Parse(data["data"]["version"].str, CultureInfo.InvariantCulture) > float.Parse(Helper.g_version, CultureInfo.InvariantCulture))
                         {
                             // 发现新版本
                             _loading.HideLoading();
@@ -104,6 +105,12 @@ public class StartManager : MonoBehaviour
                         }
 
                     }
+                }
+                else
+                {
+                    _loading.HideLoading();
+                    Helper.ShowMessageBox("网络不给力，请点击重试。");
+                    _joinWeb.SetActive(true);
                 }
             },
             (error) =>
@@ -182,8 +189,8 @@ public class StartManager : MonoBehaviour
             {
                 _loading.ShowLoadingWithProgress(1);
             }
-            //已经结束了，但是服务器没有返回数据
-            if (webRequest.isNetworkError)
+            //已经结束了，但是服务器没有返回数据，或者返回了错误页
+            if (webRequest.isNetworkError || webRequest.isHttpError)
             {
                 _loading.HideLoading();
                 _installWindow.SetActive(true);
@@ -196,9 +203,10 @@ public class StartManager : MonoBehaviour
                 byte[] bytes = webRequest.downloadHandler.data;
 
                 FileStream fs_stream = new FileStream(path, FileMode.Create);
-                BinaryWriter writefile = new BinaryWriter(fs_stream);
-                writefile.Write(bytes);
-                writefile.Close();
+                using (BinaryWriter writefile = new BinaryWriter(fs_stream))
+                {
+                    writefile.Write(bytes);
+                }
 
                 Debug.Log("File successfully downloaded and saved to " + path);
                 Helper.ShowMessageBox("下载成功，安装中...");

@@ -191,10 +191,11 @@ public class StoreManager : MonoBehaviour
 
     private void ChangeMainContent(int menuId)
     {
-        // A category with a sort_list shows subcategory tiles first. Without one, its products
-        // load directly.
+        // A category with a sort_list shows subcategory tiles first, with no product list to
+        // refresh or page. Without one, its products load directly.
         if(_jsonData["goods_info"][menuId]["sort_list"].Count > 0)
         {
+            _currentSortId = null;
             StartCoroutine(LoadStoreList(_jsonData["goods_info"][menuId]["sort_list"]));
         }
         else
@@ -208,8 +209,14 @@ public class StoreManager : MonoBehaviour
     {
         _emptyTip.SetActive(false);
         ClearContentChildren();
+        GameObject menu = _currentMenu;
         for (int i = 0; i < data.list.Count; i++)
         {
+            // Stops once another menu or a subcategory's products replace these tiles.
+            if (menu != _currentMenu || _currentSortId != null)
+            {
+                break;
+            }
             JSONObject item = data[i];
             GameObject goodsItem = Instantiate(goodsItemPrefab, GoodsContent.transform);
             goodsItem.SetActive(true);
@@ -223,8 +230,12 @@ public class StoreManager : MonoBehaviour
 
     private void OnRefreshGoodsListData()
     {
+        if (_currentSortId == null)
+        {
+            return;
+        }
         _emptyTip.SetActive(false);
-        // A refresh always restarts at page 1 and re-enables paging.
+        // A refresh of a product list always restarts at page 1 and re-enables paging.
         _page = 1;
         _goodsData.Clear();
         _scrollRectRef.HaveNoMoreData = false;
@@ -235,6 +246,10 @@ public class StoreManager : MonoBehaviour
 
     private void OnReloadGoodsListData()
     {
+        if (_currentSortId == null)
+        {
+            return;
+        }
         _page += 1;
         
         LoadGoodsList(_page);
@@ -288,11 +303,14 @@ public class StoreManager : MonoBehaviour
             }
             else
             {
+                // The page failed, so the next scroll asks for it again.
+                _page = page - 1;
                 Helper.ShowMessageBox(data["msg"].str);
             }
         },
         (string error) =>
         {
+            _page = page - 1;
             _loading.HideLoading();
             Helper.ShowMessageBox("网络不给力，请稍后再试。");
         }));

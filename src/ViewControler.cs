@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -199,7 +200,7 @@ public class ViewControler : MonoBehaviour
                     // Dragging is done against colliders on the "Wall" layer, not AR planes: the
                     // model keeps the offset between its start position and the finger's first
                     // wall hit, so it slides along the wall.
-                    if (Physics.Raycast(ray, out hitPlane, LayerMask.GetMask("Wall")))
+                    if (Physics.Raycast(ray, out hitPlane, Mathf.Infinity, LayerMask.GetMask("Wall")))
                     {
                         // Only single-finger touches drag; the start pair must be recorded on
                         // Began before Moved uses it.
@@ -390,7 +391,7 @@ public class ViewControler : MonoBehaviour
     {
         // The tip mask is shown once per version: PlayerPrefs stores the last version seen under
         // the guide's id, and when none is stored it reads as 0. g_version must parse as a float.
-        if (float.Parse(Helper.g_version) > PlayerPrefs.GetFloat(_tipMask.GetComponent<Guide>()._idName))
+        if (float.Parse(Helper.g_version, CultureInfo.InvariantCulture) > PlayerPrefs.GetFloat(_tipMask.GetComponent<Guide>()._idName))
         {
             _tipMask.SetActive(true);
         }

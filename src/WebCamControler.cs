@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Shows the first camera device's feed on this RawImage, rotated and mirrored to stand upright,
-/// and keeps one WebCamTexture for the component's lifetime.
+/// and keeps the WebCamTexture it shows for the component's lifetime.
 /// </summary>
 public class WebCamControler : MonoBehaviour
 {
@@ -19,9 +19,10 @@ public class WebCamControler : MonoBehaviour
 
     void OnEnable()
     {
-        // The texture is created only once. On the first enable, CallCamera starts playback,
-        // because camTexture is still null at the next check.
-        if (camTexture == null)
+        // The texture is created once, unless a deactivation stopped CallCamera before the image
+        // showed it. On the first enable, CallCamera starts playback, because camTexture is still
+        // null at the next check.
+        if (camTexture == null || _rawImage.texture != camTexture)
             PrepareCam();
         
         if (camTexture != null && !camTexture.isPlaying)
@@ -68,7 +69,10 @@ public class WebCamControler : MonoBehaviour
             _rawImage.transform.localEulerAngles = new Vector3(0, 0, 90);
 
             if (camTexture != null)
+            {
                 camTexture.Stop();
+                Destroy(camTexture);
+            }
             WebCamDevice[] devices = WebCamTexture.devices;
             if (devices.Length > 0)
             {
@@ -80,9 +84,10 @@ public class WebCamControler : MonoBehaviour
                 // 必须等待0.5秒才能获取摄像头内容
                 yield return new WaitForSeconds(0.5f);
 
-                // Destroys whatever texture the RawImage held before the camera feed replaces it.
+                // Destroys the texture the RawImage held before the camera feed replaces it; a
+                // project asset is refused, so it stays for its other users.
                 var temp = _rawImage.texture;
-                DestroyImmediate(temp, true);
+                DestroyImmediate(temp);
                 _rawImage.texture = camTexture;
 
                 // 把RawImage高度设为Canvas（画布）一样高，将rawimage高度自适应，宽度会与高度成比例缩放
@@ -104,7 +109,7 @@ public class WebCamControler : MonoBehaviour
     }
 
     /// <summary>
-    /// Pausing keeps the texture so OnEnable can resume it. Only OnDestroy stops it.
+    /// Pausing keeps the texture so OnEnable can resume it. Only OnDestroy stops and frees it.
     /// </summary>
     void OnDisable()
     {
@@ -115,7 +120,10 @@ public class WebCamControler : MonoBehaviour
     void OnDestroy()
     {
         if (camTexture != null)
+        {
             camTexture.Stop();
+            Destroy(camTexture);
+        }
 
         camTexture = null;
     }

@@ -65,7 +65,7 @@ namespace StubServer
             _listener.Close();
         }
 
-        // Changes what Version/getVersion.php answers (type "1": the update cannot be ignored).
+        // Changes what Version/getVersion.php answers (type "1": the update cannot be ignored; no version: success false).
         public void SetVersion(string version, string type)
         {
             lock (_lock)
@@ -181,7 +181,7 @@ namespace StubServer
                 case "User/Login.php":
                     return Login(Field(form, "mobile"), Field(form, "password"));
                 case "Version/getVersion.php":
-                    return Reply(true, "", _data["version"].DeepClone());
+                    return _data["version"]["version"] == null ? Reply(false, "暂无版本信息", null) : Reply(true, "", _data["version"].DeepClone());
                 case "User/UserContact.php":
                     if (stale)
                         return Stale();

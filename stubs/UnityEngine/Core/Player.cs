@@ -75,7 +75,7 @@ namespace UnityEngine
                         {
                             c.m_Started = true;
                             any = true;
-                            Send(c, "Start");
+                            SendStart(c);
                         }
                     }
                     if (!any)
@@ -221,6 +221,20 @@ namespace UnityEngine
             if (m is not null)
             {
                 Call(m, c, null);
+            }
+        }
+
+        // As in Unity, a Start that returns IEnumerator runs as a coroutine.
+        static void SendStart(Component c)
+        {
+            MethodInfo m = FindMethod(c.GetType(), "Start");
+            if (m is not null && m.ReturnType == typeof(System.Collections.IEnumerator))
+            {
+                ((MonoBehaviour)c).StartCoroutine((System.Collections.IEnumerator)m.Invoke(c, null));
+            }
+            else
+            {
+                Send(c, "Start");
             }
         }
 
