@@ -154,5 +154,6 @@ public class HelperTests : AppTest
         Assert.Equal(new Vector3(2, 0, 0), point);
         Assert.False(Helper.LineLineIntersection(out point, Vector3.zero, Vector3.right, new Vector3(2, 1, 1), Vector3.up));
         Assert.False(Helper.LineLineIntersection(out point, Vector3.zero, Vector3.right, Vector3.up, Vector3.right));
+        Assert.False(Helper.LineLineIntersection(out point, Vector3.zero, Vector3.right, Vector3.up, new Vector3(-2, 0, 0)));
     }
 }

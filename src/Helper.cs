@@ -437,7 +437,8 @@ public class Helper : MonoSingletion<Helper>
     {
         intersection = Vector3.zero;
 
-        if (Vector3.Dot(v1, v2) == 1)
+        // Parallel directions, the same way or opposite and of any length, never meet.
+        if (Vector3.Cross(v1, v2).sqrMagnitude == 0f)
         {
             return false;
         }
