@@ -81,6 +81,17 @@ public class ConfiguratorTests : AppTest
     }
 
     [Fact]
+    public void AQuickSecondChoiceShowsOnlyOnceAllItsPicturesHaveLoaded()
+    {
+        OpenProduct(1001);
+        Do("click Buttons/Group Button");
+        Do("click Group ScrollView/Viewport/Content/2");
+        Do("click Group ScrollView/Viewport/Content/0");
+        // The first choice's picture must not complete the second one's layout.
+        Assert.False(Until(() => Find("loading") == null && Find(Layout) != null && Find(Layout).GetComponentsInChildren<BaseFrameManager>(true).Any(f => !f.gameObject.activeSelf), 2));
+    }
+
+    [Fact]
     public void MissingAssetBundlesEndInThePartialLoadMessage()
     {
         Helper.AssetBundleUrl = Server.Url + "missing/";

@@ -44,6 +44,38 @@ public class FrameMeshTests : AppTest
         Assert.Null(frame.transform.Find("Shadow"));
     }
 
+    [Fact]
+    public void ARebuildFreesTheOldMeshesAndAPointOnAStraightSideAddsNoCorner()
+    {
+        ShapeFrameManager frame = WoodFrame("'FrameThick':'0.03','PictureChinkWidth':'0.05','IsAppearCardboard':true,'IsAppearShadow':true");
+        string[] parts = { "Frames", "Card Board", "Picture", "Back", "Shadow" };
+        Mesh[] old = parts.Select(p => MeshOf(frame, p)).ToArray();
+
+        // The rectangle again, with a point halfway up its left side.
+        frame.ShapeMesh = new Mesh { vertices = new[] { new Vector3(-0.5f, -0.5f), new Vector3(-0.5f, 0), new Vector3(-0.5f, 0.5f), new Vector3(0.5f, 0.5f), new Vector3(0.5f, -0.5f) } };
+        frame.UpdateStatus();
+        Player.Frame();
+        Assert.All(old, m => Assert.True(m == null));
+        Assert.Equal(old.Select(m => m.vertices.Length), parts.Select(p => MeshOf(frame, p).vertices.Length));
+    }
+
+    [Fact]
+    public void SmoothSidesStillSplitTheTextureSeamAtTheFirstCorner()
+    {
+        Vector3[] section = { new Vector3(0, 0, 1), new Vector3(0, 0.7f, 0), new Vector3(0.15f, 0.95f, 0), new Vector3(1, 1, 1), new Vector3(1, 0, 1) };
+        var outer = new System.Collections.Generic.List<Vector2> { new Vector2(-0.2f, -0.3f), new Vector2(-0.2f, 0.3f), new Vector2(0.2f, 0.3f), new Vector2(0.2f, -0.3f) };
+        var inner = outer.Select(p => new Vector2(p.x * 0.85f, p.y * 0.9f)).ToList();
+        Mesh mesh = MeshBuilder.CreateFrameMesh(section, outer, inner, 0.03f, 2, 0, -0.03f, 0.005f, 0.005f, true, true);
+        Vector2[] uv = mesh.uv;
+        int[] t = mesh.triangles;
+        // Each face covers at most one side's share of the texture along the outline.
+        for (int i = 0; i < t.Length; i += 3)
+        {
+            float[] u = { uv[t[i]].x, uv[t[i + 1]].x, uv[t[i + 2]].x };
+            Assert.InRange(u.Max() - u.Min(), 0, 0.5f);
+        }
+    }
+
     class Near : System.Collections.Generic.IEqualityComparer<(float, float)>
     {
         public bool Equals((float, float) a, (float, float) b) => Mathf.Abs(a.Item1 - b.Item1) < 1e-4f && Mathf.Abs(a.Item2 - b.Item2) < 1e-4f;

@@ -98,6 +98,28 @@ public class TableTests : AppTest
         Assert.Equal(("a.png", true), (one._imgUrl, one._aspectFill));
         Assert.Equal(("b.png", false, 0.1f), (two._imgUrl, two._aspectFill, two._width));
         Assert.False(one.transform.Find("Frame").gameObject.activeSelf);
+
+        // A frame block with no entry for the chosen size is left out.
+        Near(0.1f, Build($"[[{F(0, "0.4", "0.6")},{Border(1, "frame", false)}]]", 0, out int frames, "2")._width);
+        Assert.Equal(1, frames);
+    }
+
+    [Fact]
+    public void DottedNumbersReadTheSameWhereTheLocaleUsesACommaForDecimals()
+    {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Near(0.9f, Build(Uneven, 0, out _)._width);
+            RegularPolygonFrameManager frame = new GameObject("F").AddComponent<RegularPolygonFrameManager>();
+            frame.InitJsonData(Json("{'Width':'0.4','Height':'0.6','ChamferAngle':'45','ShortEdgeIndentPercent':'0.25'}"));
+            Assert.Equal((0.4f, 8), (frame.Width, frame.ShapeMesh.vertices.Length));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -95,7 +96,7 @@ public abstract class BaseFrameManager : MonoBehaviour
 
     protected static float ToFloat(JSONObject item)
     {
-        return item.str != null ? float.Parse(item.str) : item.f;
+        return item.str != null ? float.Parse(item.str, CultureInfo.InvariantCulture) : item.f;
     }
 
     protected static bool ReadBool(JSONObject data, string key, bool value)

@@ -108,6 +108,21 @@ public class MeshBuilder : MonoBehaviour
                             point.point3 = vertices.Count - 1;
                             point.point4 = vertices.Count - 1;
                         }
+                        // As on the outside, corner 0 closes the loop in U, so the side that
+                        // starts the next strip gets its own vertices.
+                        if (k == 0)
+                        {
+                            vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                            uvList.Add(new Vector2());
+                            point.point2 = vertices.Count - 1;
+                            point.point4 = vertices.Count - 1;
+                            if (section[i].z == 1 || i == 0)
+                            {
+                                vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                                uvList.Add(new Vector2());
+                                point.point4 = vertices.Count - 1;
+                            }
+                        }
                     }
                     else
                     {
@@ -166,9 +181,9 @@ public class MeshBuilder : MonoBehaviour
                             point.point2 = vertices.Count - 1;
                             point.point3 = vertices.Count - 1;
                             point.point4 = vertices.Count - 1;
-                            // With both sides smooth, no split is made here, so the U seam at
-                            // corner 0 goes onto a shared vertex.
-                            if (k == 0 && !isInnerSmooth)
+                            // The U seam at corner 0 still needs its own vertex for the side
+                            // that starts the next strip.
+                            if (k == 0)
                             {
                                 vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
                                 uvList.Add(new Vector2());

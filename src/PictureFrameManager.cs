@@ -23,6 +23,7 @@ public abstract class PictureFrameManager : BaseFrameManager
         base.UpdateStatus();
         if (_pictureMaterial && transform.Find("Picture"))
         {
+            Destroy(transform.Find("Picture").GetComponent<MeshRenderer>().material);
             transform.Find("Picture").GetComponent<MeshRenderer>().material = new Material((_pictureMaterial));
             // A name containing "-S" after the first character means a bump map tiled 8 times per
             // unit of frame size.

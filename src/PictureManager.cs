@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -249,7 +250,7 @@ public class PictureManager : MonoBehaviour {
             foreach(JSONObject item in info["spacing"].list)
             {
                 if (item["size_id"].str.Equals(id))
-                    _spacing = float.Parse(item["spacing"].str);
+                    _spacing = float.Parse(item["spacing"].str, CultureInfo.InvariantCulture);
             }
             _spacingView.transform.Find("Slider").GetComponent<Slider>().value = _spacing * 100;
             _spacingButton.SetActive(true);
@@ -606,10 +607,10 @@ public class PictureManager : MonoBehaviour {
 
         _haveLoadPictureCount[times] += 1;
 
-        // The layout is shown only when every picture of this load pass has reported back; the
-        // count is kept per pass, so callbacks from an older pass, whose index is smaller, never
-        // reach the current pass's total.
-        if (_haveLoadPictureCount[times] == _frameCount)
+        // The layout is shown only when every picture of the newest load pass has reported back;
+        // the count is kept per pass, and callbacks from an older pass, whose index is smaller,
+        // are passed over, since _frameCount already holds the newer pass's total.
+        if (times == _haveLoadPictureTimes && _haveLoadPictureCount[times] == _frameCount)
         {
             if (_tempGroupFrame != null)
                 _tempGroupFrame.transform.SetParent(_modelRoot.transform, false);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -55,12 +56,12 @@ public class RegularPolygonFrameManager : ShapeFrameManager
         {
             // The values are stored as strings, so float.Parse throws on a malformed or empty
             // value and leaves the rest of the data unapplied.
-            ChamferAngle = float.Parse(data["ChamferAngle"].str);
+            ChamferAngle = float.Parse(data["ChamferAngle"].str, CultureInfo.InvariantCulture);
         }
 
         if(data.HasField("ShortEdgeIndentPercent"))
         {
-            ShortEdgeIndentPercent = float.Parse(data["ShortEdgeIndentPercent"].str);
+            ShortEdgeIndentPercent = float.Parse(data["ShortEdgeIndentPercent"].str, CultureInfo.InvariantCulture);
         }
         CreateShapeMesh();
         UpdateStatus();

@@ -49,9 +49,13 @@ public class ShapeFrameManager : EditableFrameManager
         if (ShapeMesh == null)
             return;
         // DestroyImmediate removes the old child at once, so the Find calls below cannot return
-        // the stale object within the same call.
+        // the stale object within the same call; the mesh and material made for it go as well.
         if (transform.Find("Frames"))
+        {
+            Destroy(transform.Find("Frames").GetComponent<MeshFilter>().mesh);
+            Destroy(transform.Find("Frames").GetComponent<MeshRenderer>().material);
             DestroyImmediate(transform.Find("Frames").gameObject);
+        }
 
         GameObject framesObj = new GameObject("Frames");
         framesObj.transform.SetParent(transform);
@@ -87,7 +91,8 @@ public class ShapeFrameManager : EditableFrameManager
             Vector3 Bp = Quaternion.Euler(0, 0, 90) * (last - cur).normalized * (FrameThick + PictureChinkWidth) + cur;
 
             //求交点
-            if (Vector3.Dot(A, B) == 1)
+            // Edges running on in the same direction meet at no corner.
+            if (Vector3.Dot((next - cur).normalized, (cur - last).normalized) > 0.9999f)
             {
                 //交点为重合
             }
@@ -172,7 +177,10 @@ public class ShapeFrameManager : EditableFrameManager
             cardboardObj.SetActive(true);
             Mesh cardboardMesh = MeshBuilder.CreateCardboardMesh(extendPicVertexList, extendCardboardVertexList, -Thick + FrontInnerThick, CardboardThick);
             if (cardboardObj.GetComponent<MeshFilter>())
+            {
+                Destroy(cardboardObj.GetComponent<MeshFilter>().mesh);
                 cardboardObj.GetComponent<MeshFilter>().mesh = cardboardMesh;
+            }
             else
                 cardboardObj.AddComponent<MeshFilter>().mesh = cardboardMesh;
         }
@@ -183,7 +191,10 @@ public class ShapeFrameManager : EditableFrameManager
         Mesh pictureMesh = MeshBuilder.CreatePictureMesh(extendPicVertexList, extendPicX, extendPicY, extendPicW, extendPicH);
         GameObject pictureGo = transform.Find("Picture").gameObject;
         if (pictureGo.GetComponent<MeshFilter>())
+        {
+            Destroy(pictureGo.GetComponent<MeshFilter>().mesh);
             pictureGo.GetComponent<MeshFilter>().mesh = pictureMesh;
+        }
         else
             pictureGo.AddComponent<MeshFilter>().mesh = pictureMesh;
 
@@ -197,7 +208,10 @@ public class ShapeFrameManager : EditableFrameManager
             frontBackObj.SetActive(true);
             Mesh mesh3 = MeshBuilder.CreatePictureMesh(extendCardboardVertexList, -BackInnerThick, -BackInnerThick, Width - FrameThick * 2, Height - FrameThick * 2);
             if (frontBackObj.GetComponent<MeshFilter>())
+            {
+                Destroy(frontBackObj.GetComponent<MeshFilter>().mesh);
                 frontBackObj.GetComponent<MeshFilter>().mesh = mesh3;
+            }
             else
                 frontBackObj.AddComponent<MeshFilter>().mesh = mesh3;
         }
@@ -205,7 +219,10 @@ public class ShapeFrameManager : EditableFrameManager
         Mesh backMesh = MeshBuilder.CreateBackMesh(extendCardboardVertexList, -BackInnerThick, Width - FrameThick * 2, Height - FrameThick * 2);
         GameObject backObj = transform.Find("Back").gameObject;
         if (backObj.GetComponent<MeshFilter>())
+        {
+            Destroy(backObj.GetComponent<MeshFilter>().mesh);
             backObj.GetComponent<MeshFilter>().mesh = backMesh;
+        }
         else
             backObj.AddComponent<MeshFilter>().mesh = backMesh;
 
@@ -226,6 +243,7 @@ public class ShapeFrameManager : EditableFrameManager
                 trans = shadowGo.transform;
             }
             trans.gameObject.SetActive(true);
+            Destroy(trans.GetComponent<MeshFilter>().mesh);
             trans.GetComponent<MeshFilter>().mesh = shadowMesh;
         }
         else

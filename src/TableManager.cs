@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
 public class TableManager : MonoBehaviour
@@ -309,6 +310,8 @@ public class TableManager : MonoBehaviour
                     break;
                 case "frame":
                     JSONObject jsonObj = GetSizeJson(data["block"]["size_list"], sizeId);
+                    // A frame with no entry for this size stays an empty block, taking no room.
+                    if (jsonObj == null) break;
                     Vector2 rect = GetRect(data["block"]["size_list"], sizeId);
                     block.name = "Block";
                     block.GetComponent<TableManager>()._style = BlockStyle.Frame;
@@ -374,8 +377,8 @@ public class TableManager : MonoBehaviour
                     var frameManger = transform.GetChild(0).GetComponent<BaseFrameManager>();
                     frameManger.PictureTexture = texture;
                     JSONObject data = new JSONObject();
-                    data.SetField("Width", _width.ToString());
-                    data.SetField("Height", _height.ToString());
+                    data.SetField("Width", _width.ToString(CultureInfo.InvariantCulture));
+                    data.SetField("Height", _height.ToString(CultureInfo.InvariantCulture));
                     data.SetField("AspectFill", _aspectFill);
                     data.SetField("IsAppearShadow",true);
                     frameManger.OnLoadCompleted = null;
@@ -394,7 +397,7 @@ public class TableManager : MonoBehaviour
         {
             if (json.HasField("size_id") && json["size_id"].str.Equals(sizeId))
             {
-                rect = new Vector2(float.Parse(json["width"].str), float.Parse(json["height"].str));
+                rect = new Vector2(float.Parse(json["width"].str, CultureInfo.InvariantCulture), float.Parse(json["height"].str, CultureInfo.InvariantCulture));
                 break;
             }
         }
