@@ -232,9 +232,9 @@ namespace UnityEngine
             {
                 ((MonoBehaviour)c).StartCoroutine((System.Collections.IEnumerator)m.Invoke(c, null));
             }
-            else
+            else if (m is not null)
             {
-                Send(c, "Start");
+                Call(m, c, null);
             }
         }
 
