@@ -29,8 +29,8 @@ public class ARManager : MonoBehaviour
     {
         planeManager = gameObject.GetComponent<ARPlaneManager>();
         pointManager = gameObject.GetComponent<ARPointCloudManager>();
-        planeManager.planesChanged += LeaveHandler;
-        pointManager.pointCloudsChanged += changeHandler;
+        planeManager.planesChanged += OnPlanesChanged;
+        pointManager.pointCloudsChanged += OnPointCloudsChanged;
     }
 
     // Update is called once per frame
@@ -82,7 +82,7 @@ public class ARManager : MonoBehaviour
         }
     }
 
-    public void LeaveHandler(ARPlanesChangedEventArgs e)
+    public void OnPlanesChanged(ARPlanesChangedEventArgs e)
     {
         logInfo.text = string.Format("Count: {0}", planeManager.trackables.count);
         // The first detected plane unlocks the level check; later planes change only the count.
@@ -94,7 +94,7 @@ public class ARManager : MonoBehaviour
         }
     }
 
-    public void changeHandler(ARPointCloudChangedEventArgs e)
+    public void OnPointCloudsChanged(ARPointCloudChangedEventArgs e)
     {
         // Before placement there is nothing to reparent.
         if (spawnedObject == null)

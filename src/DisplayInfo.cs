@@ -21,21 +21,21 @@ public class DisplayInfo : MonoBehaviour
         for (int i = 0; i < _infoList.Length;)
         {
             _infoList[i].SetActive(true);
-            MaskableGraphic[] childen = _infoList[i].GetComponentsInChildren<MaskableGraphic>();
-            foreach (MaskableGraphic childe in childen)
+            MaskableGraphic[] graphics = _infoList[i].GetComponentsInChildren<MaskableGraphic>();
+            foreach (MaskableGraphic graphic in graphics)
             {
                 // Alpha is reset to zero before the fade-in, so the hint rises from hidden even if
                 // it was left visible.
-                childe.CrossFadeAlpha(0, 0f, true);
+                graphic.CrossFadeAlpha(0, 0f, true);
             }
-            foreach (MaskableGraphic childe in childen)
+            foreach (MaskableGraphic graphic in graphics)
             {
-                childe.CrossFadeAlpha(1, 2f, true);
+                graphic.CrossFadeAlpha(1, 2f, true);
             }
             yield return new WaitForSeconds(5);
-            foreach(MaskableGraphic childe in childen)
+            foreach(MaskableGraphic graphic in graphics)
             {
-                childe.CrossFadeAlpha(0, 2f, true);
+                graphic.CrossFadeAlpha(0, 2f, true);
             }
             // Waits out the 2-second fade-out plus one second before hiding.
             yield return new WaitForSeconds(3);

@@ -175,15 +175,15 @@ public class FavoriteManager : MonoBehaviour
         _loading.ShowLoading();
         for (int i = 0; i < data.list.Count; i++)
         {
-            var obj = data[i];
+            var item = data[i];
             GameObject goodsItem = Object.Instantiate(_goodsItemPrefab);
             goodsItem.SetActive(true);
             goodsItem.transform.SetParent(_goodsContent.transform);
-            goodsItem.transform.Find("Title").GetComponent<Text>().text = obj["product_name"].str;
-            goodsItem.transform.Find("Time").GetComponent<Text>().text = obj["create_time"].str;
+            goodsItem.transform.Find("Title").GetComponent<Text>().text = item["product_name"].str;
+            goodsItem.transform.Find("Time").GetComponent<Text>().text = item["create_time"].str;
             // The query suffix asks the image host for its list-size image style.
-            goodsItem.transform.Find("Image").GetComponent<SDWebImage>().imageURL = obj["product_src"].str + "?x-oss-process=style/list_img";
-            goodsItem.name = obj["product_id"].str;
+            goodsItem.transform.Find("Image").GetComponent<SDWebImage>().imageURL = item["product_src"].str + "?x-oss-process=style/list_img";
+            goodsItem.name = item["product_id"].str;
             yield return null;
         }
         _loading.HideLoading();
@@ -271,14 +271,14 @@ public class FavoriteManager : MonoBehaviour
         _loading.ShowLoading();
         for (int i = 0; i < data.list.Count; i++)
         {
-            var obj = data[i];
-            GameObject goodsItem = Object.Instantiate(_shopItemPrefab);
-            goodsItem.SetActive(true);
-            goodsItem.transform.SetParent(_shopContent.transform);
-            goodsItem.transform.Find("Title").GetComponent<Text>().text = obj["tu_name"].str;
-            goodsItem.transform.Find("Time").GetComponent<Text>().text = obj["create_time"].str;
-            goodsItem.transform.Find("Image").GetComponent<SDWebImage>().imageURL = obj["tu_src"].str + "?x-oss-process=style/list_img";
-            goodsItem.name = obj["tu_id"].str;
+            var item = data[i];
+            GameObject shopItem = Object.Instantiate(_shopItemPrefab);
+            shopItem.SetActive(true);
+            shopItem.transform.SetParent(_shopContent.transform);
+            shopItem.transform.Find("Title").GetComponent<Text>().text = item["tu_name"].str;
+            shopItem.transform.Find("Time").GetComponent<Text>().text = item["create_time"].str;
+            shopItem.transform.Find("Image").GetComponent<SDWebImage>().imageURL = item["tu_src"].str + "?x-oss-process=style/list_img";
+            shopItem.name = item["tu_id"].str;
             yield return null;
         }
         _loading.HideLoading();

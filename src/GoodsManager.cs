@@ -112,21 +112,21 @@ public class GoodsManager : MonoBehaviour
             SceneManager.LoadSceneAsync("LoginRegScene", LoadSceneMode.Additive);
             return;
         }
-        int is_collect;
+        int isCollect;
         Sprite _sprite = _favorite.sprite;
         // The current icon is the state: the "favorite" sprite means not yet saved, so 1 asks to
         // save and 2 asks to remove.
         if (_sprite.name == "favorite")
         {
-            is_collect = 1;
+            isCollect = 1;
         } else
         {
-            is_collect = 2;
+            isCollect = 2;
         }
         _loading.ShowLoading();
         SignWWWForm form = new SignWWWForm();
         form.AddField("userId", UserCenter.UserId);
-        form.AddField("is_collect", is_collect.ToString());
+        form.AddField("is_collect", isCollect.ToString());
         form.AddField("type", "1");
         form.AddField("pid", Helper.g_productId.ToString());
         StartCoroutine(WebRequest.ApiPost("User/setUserCollect.php", form, data =>
@@ -134,7 +134,7 @@ public class GoodsManager : MonoBehaviour
             _loading.HideLoading();
             if (data["success"].b)
             {
-                if (is_collect == 1)
+                if (isCollect == 1)
                 {
                     Helper.ShowMessageBox("收藏成功");
                     _favorite.sprite = Resources.Load<Sprite>("Textures/favorited");

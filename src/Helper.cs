@@ -49,7 +49,7 @@ public class Helper : MonoSingletion<Helper>
     public static string AssetBundleUrl = "https://assets.arshop.example/AssetBundles/Android/";
 
     private static readonly string PhoneNumber = "^1([3-9])\\d{9}$";
-    private static readonly Regex PhoneNumberrReg = new Regex(PhoneNumber);
+    private static readonly Regex PhoneNumberRegex = new Regex(PhoneNumber);
 
     private static float m_lastPressKeyboardTime;
     public static float LastPressKeyboardTime
@@ -96,8 +96,8 @@ public class Helper : MonoSingletion<Helper>
 
     public static void ShowMessageBox(string msg)
     {
-        GameObject go2 = (GameObject)Resources.Load("Prefabs/Message Box");
-        GameObject ui2 = (GameObject)GameObject.Instantiate(go2);
+        GameObject prefab = (GameObject)Resources.Load("Prefabs/Message Box");
+        GameObject messageBox = (GameObject)GameObject.Instantiate(prefab);
 
         // Parents the box under the first root object named "root" (using its child Canvas) or
         // "Canvas". If neither exists, it stays at scene root.
@@ -105,21 +105,21 @@ public class Helper : MonoSingletion<Helper>
         {
             if (go.name == "root") // 个人主页、订单等界面
             {
-                ui2.transform.SetParent(go.transform.Find("Canvas"));
+                messageBox.transform.SetParent(go.transform.Find("Canvas"));
                 break;
             }
             else if (go.name == "Canvas") // AR界面
             {
-                ui2.transform.SetParent(go.transform);
+                messageBox.transform.SetParent(go.transform);
                 break;
             }
         }
 
-        ui2.SetActive(true);
-        ui2.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-        ui2.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+        messageBox.SetActive(true);
+        messageBox.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
+        messageBox.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
 
-        ui2.GetComponent<MessageBox>().ShowMessageBox(msg);
+        messageBox.GetComponent<MessageBox>().ShowMessageBox(msg);
     }
 
     public static Color32 OrangeColor
@@ -138,23 +138,23 @@ public class Helper : MonoSingletion<Helper>
     /// </summary>
     public static bool UserPhoneNumberIsLegal(string userTelNum)
     {
-        bool theResule = false;
+        bool result = false;
         if (userTelNum.Trim() != null)
         {
-            if (PhoneNumberrReg.IsMatch(userTelNum))
+            if (PhoneNumberRegex.IsMatch(userTelNum))
             {
-                theResule = true;
+                result = true;
             }
             else
             {
-                theResule = false;
+                result = false;
             }
         }
         else
         {
-            theResule = false;
+            result = false;
         }
-        return theResule;
+        return result;
     }
 
     public void SaveScreenShot(ScreenShotType type)
@@ -359,19 +359,19 @@ public class Helper : MonoSingletion<Helper>
     /// </summary>
     public static Texture2D TextureToTexture2D(Texture texture)
     {
-        Texture2D _texture2D = new Texture2D(texture.width, texture.height, TextureFormat.RGBA32, false);
-        RenderTexture currentRT = RenderTexture.active;
-        RenderTexture _renderTexture = RenderTexture.GetTemporary(texture.width, texture.height, 32);
-        Graphics.Blit(texture, _renderTexture);
+        Texture2D texture2D = new Texture2D(texture.width, texture.height, TextureFormat.RGBA32, false);
+        RenderTexture previousRenderTexture = RenderTexture.active;
+        RenderTexture renderTexture = RenderTexture.GetTemporary(texture.width, texture.height, 32);
+        Graphics.Blit(texture, renderTexture);
 
-        RenderTexture.active = _renderTexture;
-        _texture2D.ReadPixels(new Rect(0, 0, _renderTexture.width, _renderTexture.height), 0, 0);
-        _texture2D.Apply();
+        RenderTexture.active = renderTexture;
+        texture2D.ReadPixels(new Rect(0, 0, renderTexture.width, renderTexture.height), 0, 0);
+        texture2D.Apply();
         // Restore the previous target before releasing the temporary one, so later rendering is
         // unaffected.
-        RenderTexture.active = currentRT;
-        RenderTexture.ReleaseTemporary(_renderTexture);
-        return _texture2D;
+        RenderTexture.active = previousRenderTexture;
+        RenderTexture.ReleaseTemporary(renderTexture);
+        return texture2D;
     }
 
     /// <summary>

@@ -47,11 +47,11 @@ public class MeshBuilder : MonoBehaviour
         for (int k = 0; k < len; k++)
         {
             int nextIndex = (k + 1 == len) ? 0 : k + 1;
-            Vector2 currentpoint = (Vector2)section[k];
+            Vector2 currentPoint = (Vector2)section[k];
             Vector2 nextPoint = (Vector2)section[nextIndex];
             // Perimeter of the closed section, including the closing edge back to point 0; the V
             // coordinate is each point's share of it.
-            allWidth += (nextPoint - currentpoint).magnitude;
+            allWidth += (nextPoint - currentPoint).magnitude;
             if (section[k].x < minX)
             {
                 minX = section[k].x;
@@ -648,8 +648,8 @@ public class MeshBuilder : MonoBehaviour
             // triangle sets use i*2 and i*2+1.
             vertices.Add(outerPos[i]);
             uv.Add(new Vector2(i % 2 == 0 ? 0.05f : 0.95f, 0));
-            Vector3 coliderPoint = GetIntersectWithLineAndPlane(lightPoint, new Vector3(outerPos[i].x, outerPos[i].y, -thick) - lightPoint, new Vector3(0, 0, -1), Vector3.zero);
-            vertices.Add(coliderPoint);
+            Vector3 projectedPoint = GetIntersectWithLineAndPlane(lightPoint, new Vector3(outerPos[i].x, outerPos[i].y, -thick) - lightPoint, new Vector3(0, 0, -1), Vector3.zero);
+            vertices.Add(projectedPoint);
             uv.Add(new Vector2(i % 2 == 0 ? 0.05f : 0.95f, 0.95f));
         }
         for (int i = 0; i < outerPos.Count; i++)

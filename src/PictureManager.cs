@@ -180,7 +180,7 @@ public class PictureManager : MonoBehaviour {
         _currentGroup.transform.Find("Title").GetComponent<Text>().color = Helper.OrangeColor;
 
         //判断当前size组是否属于新当前size组
-        bool sizeDeleted = false;
+        bool sizeInGroup = false;
         JSONObject sizeList = _jsonData["group_list"][int.Parse(sender.name)]["size_list"];
         if (_currentSize != null)
         {
@@ -188,7 +188,7 @@ public class PictureManager : MonoBehaviour {
             {
                 if (item.HasField("size_id") && int.Parse(item["size_id"].str).Equals(_currentSize.GetComponent<GoodsItem>().itemId))
                 {
-                    sizeDeleted = true;
+                    sizeInGroup = true;
                     break;
                 }
             }
@@ -204,31 +204,31 @@ public class PictureManager : MonoBehaviour {
         //显示当前组类型的size组
         foreach (JSONObject item in _jsonData["group_list"][int.Parse(sender.name)]["size_list"].list)
         {
-            string szieid = item["size_id"].str;
-            foreach (GoodsItem sizeitem in _sizeScrollView.transform.Find("Viewport/Content").gameObject.GetComponentsInChildren<GoodsItem>(true))
+            string sizeId = item["size_id"].str;
+            foreach (GoodsItem sizeItem in _sizeScrollView.transform.Find("Viewport/Content").gameObject.GetComponentsInChildren<GoodsItem>(true))
             {
-                if (sizeitem.itemId.ToString().Equals(szieid))
+                if (sizeItem.itemId.ToString().Equals(sizeId))
                 {
-                    sizeitem.gameObject.SetActive(true);
+                    sizeItem.gameObject.SetActive(true);
                 }
                 
             }
         }
 
         //如果需要的话，自动选中当前选中的组的第一个size
-         if (sizeDeleted)
+         if (sizeInGroup)
             StartCoroutine(GroupClickedThread());
          else
          {
              // The new group is expected to have at least one size entry; an empty size_list fails
              // here.
-             string szieid = _jsonData["group_list"][int.Parse(sender.name)]["size_list"][0]["size_id"].str;
-            foreach (GoodsItem sizeitem in _sizeScrollView.transform.Find("Viewport/Content").gameObject.GetComponentsInChildren<GoodsItem>(true))
+             string sizeId = _jsonData["group_list"][int.Parse(sender.name)]["size_list"][0]["size_id"].str;
+            foreach (GoodsItem sizeItem in _sizeScrollView.transform.Find("Viewport/Content").gameObject.GetComponentsInChildren<GoodsItem>(true))
             {
-                if (sizeitem.itemId.ToString().Equals(szieid))
+                if (sizeItem.itemId.ToString().Equals(sizeId))
                 {
 
-                    SizeClicked(_sizeScrollView.transform.Find("Viewport/Content/" + sizeitem.name).gameObject);
+                    SizeClicked(_sizeScrollView.transform.Find("Viewport/Content/" + sizeItem.name).gameObject);
                     break;
                 }
                 
@@ -351,14 +351,14 @@ public class PictureManager : MonoBehaviour {
     //载入边框json回调
     private void LoadFrameComplete(UnityEngine.Object frame, GameObject parent)
     {
-        GameObject ga = (GameObject)Instantiate(frame as GameObject, new Vector3(0, 0, 0), new Quaternion(), parent.transform);
-        ga.transform.localPosition = new Vector3(0, 0, 0);
-        ga.transform.localRotation = new Quaternion(0, 0, 0, 0);
-        ga.name = "Frame";
-        ga.SetActive(false);
-        Helper.ChangeLayer(ga.transform, "Frame");
-        ga.GetComponent<BaseFrameManager>().OnLoadCompleted = LoadFrameJsonDataComplete;
-        ga.GetComponent<BaseFrameManager>().InitJsonData(_currentFrameJsonData);
+        GameObject frameObject = (GameObject)Instantiate(frame as GameObject, new Vector3(0, 0, 0), new Quaternion(), parent.transform);
+        frameObject.transform.localPosition = new Vector3(0, 0, 0);
+        frameObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        frameObject.name = "Frame";
+        frameObject.SetActive(false);
+        Helper.ChangeLayer(frameObject.transform, "Frame");
+        frameObject.GetComponent<BaseFrameManager>().OnLoadCompleted = LoadFrameJsonDataComplete;
+        frameObject.GetComponent<BaseFrameManager>().InitJsonData(_currentFrameJsonData);
 
         //加载下一个json
         int index = int.Parse(parent.name) + 1;
@@ -481,38 +481,38 @@ public class PictureManager : MonoBehaviour {
             Destroy(_modelRoot.transform.GetChild(0).gameObject);
 
         GameObject container = (GameObject)Resources.Load("Prefabs/Frames");
-        GameObject ga = Instantiate(container, new Vector3(0, 0, 0), new Quaternion());
-        ga.name = "Frames";
+        GameObject frames = Instantiate(container, new Vector3(0, 0, 0), new Quaternion());
+        frames.name = "Frames";
 
         // A layout that has not finished loading is discarded when a newer one replaces it.
         if(_tempGroupFrame != null)
             Destroy(_tempGroupFrame);
-        _tempGroupFrame = ga;
+        _tempGroupFrame = frames;
 
         JSONObject groupData = _jsonData["group_list"][int.Parse(_currentGroup.name)];
         // _frameCount is reused here as the number of pictures in the table, replacing the
         // frame-list count used during the initial load; the completion check below compares
         // against this value.
-        _frameCount = TableManager.InitTable(groupData["table"], ga, _currentSize.GetComponent<GoodsItem>().itemId.ToString(), _frameModel);
+        _frameCount = TableManager.InitTable(groupData["table"], frames, _currentSize.GetComponent<GoodsItem>().itemId.ToString(), _frameModel);
         // Each rebuild opens a new pass: the index starts at -1, so the first pass uses slot 0,
         // and the slot added next always has that index.
         _haveLoadPictureTimes++;
         _haveLoadPictureCount.Add(0);
-        ga.transform.GetChild(0).GetComponent<TableManager>().UpdateSize(_spacing);
+        frames.transform.GetChild(0).GetComponent<TableManager>().UpdateSize(_spacing);
         // The pass index is copied into a local before the loop so every picture of this layout
         // reports against the same slot in _haveLoadPictureCount, even if another layout starts
         // before these callbacks arrive.
         int times = _haveLoadPictureTimes;
-        foreach (TableManager item in ga.transform.GetComponentsInChildren<TableManager>())
+        foreach (TableManager item in frames.transform.GetComponentsInChildren<TableManager>())
         {
             item.LoadPicture(LoadTextureComplete, times);
         }
 
         //调节camera距离以展示所有模型
-        AdjustModelCameraDistance(ga);
+        AdjustModelCameraDistance(frames);
 
         //调节图层以实现黑边问题
-        Helper.ChangeLayer(ga.transform, "Model");
+        Helper.ChangeLayer(frames.transform, "Model");
     }
 
     //调节视距以显示所有图片模型
@@ -567,27 +567,27 @@ public class PictureManager : MonoBehaviour {
 
         if (model != null && _normalRoot.activeInHierarchy)
         {
-            GameObject ga = Instantiate(model, new Vector3(0f, 0f, 0f), new Quaternion(), _normalPlacePoint.transform);
-            ga.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-            ga.name = "Model";
-            Helper.ChangeLayer(ga.transform, "Default");
+            GameObject modelCopy = Instantiate(model, new Vector3(0f, 0f, 0f), new Quaternion(), _normalPlacePoint.transform);
+            modelCopy.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            modelCopy.name = "Model";
+            Helper.ChangeLayer(modelCopy.transform, "Default");
 
             _Manager.GetComponent<ViewControler>().RefreshDirection();
         }
         else if(model != null && _arRoot.activeInHierarchy)
         {
-            GameObject ga = Instantiate(model);
+            GameObject modelCopy = Instantiate(model);
 
-            ga.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
-            ga.transform.localPosition = new Vector3(0f, 0f, 0f);
-            ga.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-            ga.name = "Model";
-            ga.transform.SetParent(_arPlacePoint.transform , false );
+            modelCopy.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+            modelCopy.transform.localPosition = new Vector3(0f, 0f, 0f);
+            modelCopy.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            modelCopy.name = "Model";
+            modelCopy.transform.SetParent(_arPlacePoint.transform , false );
 
-            Helper.ChangeLayer(ga.transform, "Default");
+            Helper.ChangeLayer(modelCopy.transform, "Default");
 
             // In AR the copy is shown only if a placement has already been made.
-            ga.SetActive(_Manager.GetComponent<ViewControler>()._arHavePlacedModel);
+            modelCopy.SetActive(_Manager.GetComponent<ViewControler>()._arHavePlacedModel);
         }
 
         Resources.UnloadUnusedAssets();

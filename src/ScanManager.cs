@@ -66,9 +66,9 @@ public class ScanManager : MonoBehaviour
             return;
         _loading.ShowLoading();
 
-        SignWWWForm _w = new SignWWWForm();
-        _w.AddField("code", code);
-        StartCoroutine(WebRequest.ApiPost("Product/selectCode.php", _w,
+        SignWWWForm form = new SignWWWForm();
+        form.AddField("code", code);
+        StartCoroutine(WebRequest.ApiPost("Product/selectCode.php", form,
             (data) =>
             {
                 _loading.HideLoading();

@@ -71,16 +71,16 @@ public class ShapeFrameManager : EditableFrameManager
         List<Vector2> extendPicVertexList = new List<Vector2>();
         List<Vector2> extendCardboardVertexList = new List<Vector2>();
 
-        Vector3[] arr = ShapeMesh.vertices;
-        for (int i = 0; i < arr.Length; i++)
+        Vector3[] outline = ShapeMesh.vertices;
+        for (int i = 0; i < outline.Length; i++)
         {
             // Neighbours wrap around, so the outline is treated as a closed loop.
-            int nextIndex = (i + 1) == arr.Length ? 0 : (i + 1);
-            int lastIndex = i == 0 ? (arr.Length - 1) : (i - 1);
+            int nextIndex = (i + 1) == outline.Length ? 0 : (i + 1);
+            int lastIndex = i == 0 ? (outline.Length - 1) : (i - 1);
 
-            Vector3 cur = new Vector3(arr[i].x * Width, arr[i].y * Height);
-            Vector3 next = new Vector3(arr[nextIndex].x * Width, arr[nextIndex].y * Height);
-            Vector3 last = new Vector3(arr[lastIndex].x * Width, arr[lastIndex].y * Height);
+            Vector3 cur = new Vector3(outline[i].x * Width, outline[i].y * Height);
+            Vector3 next = new Vector3(outline[nextIndex].x * Width, outline[nextIndex].y * Height);
+            Vector3 last = new Vector3(outline[lastIndex].x * Width, outline[lastIndex].y * Height);
             // A and B are points moved inward by FrameThick from the edges to the next and
             // previous corners; intersecting lines through them along those edges gives the inner
             // corner. This assumes the outline runs clockwise, as the rectangle points do.
@@ -206,14 +206,14 @@ public class ShapeFrameManager : EditableFrameManager
         else//没有画纸
         {
             frontBackObj.SetActive(true);
-            Mesh mesh3 = MeshBuilder.CreatePictureMesh(extendCardboardVertexList, -BackInnerThick, -BackInnerThick, Width - FrameThick * 2, Height - FrameThick * 2);
+            Mesh frontBackMesh = MeshBuilder.CreatePictureMesh(extendCardboardVertexList, -BackInnerThick, -BackInnerThick, Width - FrameThick * 2, Height - FrameThick * 2);
             if (frontBackObj.GetComponent<MeshFilter>())
             {
                 Destroy(frontBackObj.GetComponent<MeshFilter>().mesh);
-                frontBackObj.GetComponent<MeshFilter>().mesh = mesh3;
+                frontBackObj.GetComponent<MeshFilter>().mesh = frontBackMesh;
             }
             else
-                frontBackObj.AddComponent<MeshFilter>().mesh = mesh3;
+                frontBackObj.AddComponent<MeshFilter>().mesh = frontBackMesh;
         }
 
         Mesh backMesh = MeshBuilder.CreateBackMesh(extendCardboardVertexList, -BackInnerThick, Width - FrameThick * 2, Height - FrameThick * 2);
@@ -230,8 +230,8 @@ public class ShapeFrameManager : EditableFrameManager
         if (IsAppearShadow)
         {
             Mesh shadowMesh = MeshBuilder.CreateShadow(vertexList, Height, Thick);
-            Transform trans = transform.Find("Shadow");
-            if (trans == null)
+            Transform shadow = transform.Find("Shadow");
+            if (shadow == null)
             {
                 GameObject shadowGo = new GameObject("Shadow");
                 shadowGo.transform.SetParent(transform, false);
@@ -240,17 +240,17 @@ public class ShapeFrameManager : EditableFrameManager
                 // The material is copied so changes to this shadow leave the loaded asset
                 // untouched.
                 shadowGo.GetComponent<MeshRenderer>().material = new Material(Resources.Load<Material>("Materials/Shadow"));
-                trans = shadowGo.transform;
+                shadow = shadowGo.transform;
             }
-            trans.gameObject.SetActive(true);
-            Destroy(trans.GetComponent<MeshFilter>().mesh);
-            trans.GetComponent<MeshFilter>().mesh = shadowMesh;
+            shadow.gameObject.SetActive(true);
+            Destroy(shadow.GetComponent<MeshFilter>().mesh);
+            shadow.GetComponent<MeshFilter>().mesh = shadowMesh;
         }
         else
         {
-            Transform trans = transform.Find("Shadow");
-            if (trans != null)
-                trans.gameObject.SetActive(false);
+            Transform shadow = transform.Find("Shadow");
+            if (shadow != null)
+                shadow.gameObject.SetActive(false);
         }
     }
 

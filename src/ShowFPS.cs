@@ -13,11 +13,11 @@ public class ShowFPS : MonoBehaviour
     }
     void OnGUI()
     {
-        GUIStyle bb = new GUIStyle();
-        bb.normal.background = null;
-        bb.normal.textColor = new Color(0, 0, 0);
-        bb.fontSize = 40;
-        GUI.Label(new Rect(150, 150, 300, 300), fps.ToString("f2") + " FPS", bb);
+        GUIStyle style = new GUIStyle();
+        style.normal.background = null;
+        style.normal.textColor = new Color(0, 0, 0);
+        style.fontSize = 40;
+        GUI.Label(new Rect(150, 150, 300, 300), fps.ToString("f2") + " FPS", style);
     }
     /// <summary>
     /// Averages frames over at least updateInterval seconds of real time, unaffected by timeScale;

@@ -36,10 +36,10 @@ public class StartManager : MonoBehaviour
         _loading.ShowLoading();
         _joinWeb.SetActive(false);
 
-        SignWWWForm _w = new SignWWWForm();
-        _w.AddField("mobile", UserCenter.UserMobile);
-        _w.AddField("password", UserCenter.UserPassword);
-        StartCoroutine(WebRequest.ApiPost("User/Login.php", _w,
+        SignWWWForm form = new SignWWWForm();
+        form.AddField("mobile", UserCenter.UserMobile);
+        form.AddField("password", UserCenter.UserPassword);
+        StartCoroutine(WebRequest.ApiPost("User/Login.php", form,
             (data) =>
             {
                 if (data["success"].b)
@@ -61,15 +61,15 @@ public class StartManager : MonoBehaviour
                 _joinWeb.SetActive(true);
             }));
 
-        _w = new SignWWWForm();
-        StartCoroutine(WebRequest.ApiPost("Version/getVersion.php", _w,
+        form = new SignWWWForm();
+        StartCoroutine(WebRequest.ApiPost("Version/getVersion.php", form,
             (data) =>
             {
                 Debug.Log(Helper.g_version);
                 if (data["success"].b)
                 {
-                    int _platform = int.Parse(data["data"]["platform"].str);
-					if (_platform == 2)
+                    int platform = int.Parse(data["data"]["platform"].str);
+					if (platform == 2)
 					{
                         _haveDoneStep++;
                         if (_haveDoneStep >= 2)
@@ -203,9 +203,9 @@ public class StartManager : MonoBehaviour
                 byte[] bytes = webRequest.downloadHandler.data;
 
                 FileStream fs_stream = new FileStream(path, FileMode.Create);
-                using (BinaryWriter writefile = new BinaryWriter(fs_stream))
+                using (BinaryWriter writer = new BinaryWriter(fs_stream))
                 {
-                    writefile.Write(bytes);
+                    writer.Write(bytes);
                 }
 
                 Debug.Log("File successfully downloaded and saved to " + path);
@@ -228,7 +228,7 @@ public class StartManager : MonoBehaviour
         bool ret = true;
         try
         {
-            AndroidJavaClass FileProviderClass = new AndroidJavaClass("android.support.v4.content.FileProvider");
+            AndroidJavaClass fileProviderClass = new AndroidJavaClass("android.support.v4.content.FileProvider");
             //安装apk包
             AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
 
@@ -245,7 +245,7 @@ public class StartManager : MonoBehaviour
             AndroidJavaObject fileObject = new AndroidJavaObject("java.io.File", apkPath); //创建一个文件对象
 
             // 通过FileProvider创建一个content类型的Uri
-            AndroidJavaObject uri = FileProviderClass.CallStatic<AndroidJavaObject>("getUriForFile", currentActivity, "com.Caltero.TryTry.fileprovider", fileObject);
+            AndroidJavaObject uri = fileProviderClass.CallStatic<AndroidJavaObject>("getUriForFile", currentActivity, "com.Caltero.TryTry.fileprovider", fileObject);
 
             intentObject.Call<AndroidJavaObject>("setFlags", FLAG_ACTIVITY_NEW_TASK);
             intentObject.Call<AndroidJavaObject>("addFlags", FLAG_GRANT_READ_URI_PERMISSION);

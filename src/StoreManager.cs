@@ -26,8 +26,8 @@ public class StoreManager : MonoBehaviour
     private RectTransform GoodsContent;
     private GameObject _currentMenu;
     private JSONObject _jsonData;
-    private Sprite mb;
-    private Sprite sb;
+    private Sprite menuBackSprite;
+    private Sprite sortBackSprite;
     private int _page = 0;
     private JSONObject _goodsData;
     public ScrollRectRef _scrollRectRef;
@@ -47,8 +47,8 @@ public class StoreManager : MonoBehaviour
 
         _goodsData = new JSONObject();
         _currentMenu = null;
-        mb = Resources.Load("Textures/menuBack", typeof(Sprite)) as Sprite;
-        sb = Resources.Load("Textures/sortBack", typeof(Sprite)) as Sprite;
+        menuBackSprite = Resources.Load("Textures/menuBack", typeof(Sprite)) as Sprite;
+        sortBackSprite = Resources.Load("Textures/sortBack", typeof(Sprite)) as Sprite;
         _loading.gameObject.SetActive(false);
         // The templates are hidden so they don't show up. Each copy is activated after
         // Instantiate.
@@ -143,7 +143,7 @@ public class StoreManager : MonoBehaviour
             // The first row starts selected. It becomes _currentMenu and fills the breadcrumb.
             if (i > 0)
             {
-                menuItem.GetComponent<Image>().sprite = mb;
+                menuItem.GetComponent<Image>().sprite = menuBackSprite;
                 menuItem.GetComponent<Image>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255); ;
                 menuItem.transform.Find("Text").GetComponent<Text>().color = new Color32((byte)47, (byte)47, (byte)47, (byte)255); ; ;
             }
@@ -176,12 +176,12 @@ public class StoreManager : MonoBehaviour
             return;
         }
 
-        _currentMenu.GetComponent<Image>().sprite = mb;
+        _currentMenu.GetComponent<Image>().sprite = menuBackSprite;
         _currentMenu.GetComponent<Image>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255); ;
         _currentMenu.transform.Find("Text").GetComponent<Text>().color = new Color32((byte)47, (byte)47, (byte)47, (byte)255);
 
         _currentMenu = obj;
-        _currentMenu.GetComponent<Image>().sprite = sb;
+        _currentMenu.GetComponent<Image>().sprite = sortBackSprite;
         _currentMenu.GetComponent<Image>().color = new Color32((byte)245, (byte)245, (byte)245, (byte)255); ;
         _currentMenu.transform.Find("Text").GetComponent<Text>().color = Helper.OrangeColor;
         NaviView.Find("Navi Text").GetComponent<Text>().text = _jsonData["goods_info"][System.Int32.Parse(_currentMenu.name)]["name"].str;
@@ -371,22 +371,22 @@ public class StoreManager : MonoBehaviour
         }
         else
         {
-            int is_collect = 0;;
+            int isCollect = 0;;
             Sprite s = _storeFavorite.sprite;
             // The favourite state is read from the sprite name. "favorite" means not yet
             // favourited, so 1 adds it and 2 removes it.
             if (s.name == "favorite")
             {
-                is_collect = 1;
+                isCollect = 1;
             }
             else
             {
-                is_collect = 2;
+                isCollect = 2;
             }
             _loading.ShowLoading();
             SignWWWForm form = new SignWWWForm();
             form.AddField("userId", UserCenter.UserId);
-            form.AddField("is_collect", is_collect.ToString());
+            form.AddField("is_collect", isCollect.ToString());
             form.AddField("type", "2");
             form.AddField("pid", Helper.g_storeId.ToString());
             StartCoroutine(WebRequest.ApiPost("User/setUserCollect.php", form,
@@ -395,7 +395,7 @@ public class StoreManager : MonoBehaviour
                 _loading.HideLoading();
                 if (data["success"].b)
                 {
-                    if (is_collect == 1)
+                    if (isCollect == 1)
                     {
                         Helper.ShowMessageBox("收藏成功");
                         // The icon only changes after the server confirms.

@@ -15,24 +15,24 @@ public class TableManager : MonoBehaviour
     public void UpdateSize(float spacing)
     {
         InitSize(spacing);
-        foreach (var tableManger in transform.GetComponentsInChildren<TableManager>())
+        foreach (var tableManager in transform.GetComponentsInChildren<TableManager>())
         {
-            tableManger.UpdateColWidth();
+            tableManager.UpdateColWidth();
         }
 
-        foreach (var tableManger in transform.GetComponentsInChildren<TableManager>())
+        foreach (var tableManager in transform.GetComponentsInChildren<TableManager>())
         {
-            tableManger.UpdateRowWidth();
+            tableManager.UpdateRowWidth();
         }
 
-        foreach (var tableManger in transform.GetComponentsInChildren<TableManager>())
+        foreach (var tableManager in transform.GetComponentsInChildren<TableManager>())
         {
-            tableManger.UpdatePublicBorderSize();
+            tableManager.UpdatePublicBorderSize();
         }
 
-        foreach (var tableManger in transform.GetComponentsInChildren<TableManager>())
+        foreach (var tableManager in transform.GetComponentsInChildren<TableManager>())
         {
-            tableManger.UpdatePosition();
+            tableManager.UpdatePosition();
         }
     }
 
@@ -102,29 +102,29 @@ public class TableManager : MonoBehaviour
     private void UpdateColWidth()
     {
         if (_style != BlockStyle.Col) return;
-        var row = transform.parent.parent;
+        var table = transform.parent.parent;
         var index = _index;
         var width = (float) 0;
-        foreach (Transform chi in row.transform)
+        foreach (Transform row in table.transform)
         {
-            foreach (Transform chi1 in chi.transform)
+            foreach (Transform col in row.transform)
             {
-                if (chi1.GetComponent<TableManager>()._index == index)
+                if (col.GetComponent<TableManager>()._index == index)
                 {
-                    if (chi1.GetComponent<TableManager>()._width > width)
-                        width = chi1.GetComponent<TableManager>()._width;
+                    if (col.GetComponent<TableManager>()._width > width)
+                        width = col.GetComponent<TableManager>()._width;
                 }
             }
         }
 
-        foreach (Transform chi in row.transform)
+        foreach (Transform row in table.transform)
         {
-            foreach (Transform chi1 in chi.transform)
+            foreach (Transform col in row.transform)
             {
-                if (chi1.GetComponent<TableManager>()._index == index)
+                if (col.GetComponent<TableManager>()._index == index)
                 {
-                    chi1.GetComponent<TableManager>()._width = width;
-                    chi1.GetComponent<TableManager>()._height = chi.GetComponent<TableManager>()._height;
+                    col.GetComponent<TableManager>()._width = width;
+                    col.GetComponent<TableManager>()._height = row.GetComponent<TableManager>()._height;
                 }
             }
         }
@@ -134,25 +134,25 @@ public class TableManager : MonoBehaviour
     {
         if (_style != BlockStyle.Table) return;
         float width = 0;
-        foreach (Transform chi in transform)
+        foreach (Transform row in transform)
         {
-            float col_width = (float) 0;
-            foreach (Transform chi1 in chi.transform)
+            float rowWidth = (float) 0;
+            foreach (Transform col in row.transform)
             {
-                col_width += chi1.GetComponent<TableManager>()._width;
+                rowWidth += col.GetComponent<TableManager>()._width;
             }
 
-            chi.GetComponent<TableManager>()._width = col_width;
+            row.GetComponent<TableManager>()._width = rowWidth;
         }
 
-        foreach (Transform chi in transform)
+        foreach (Transform row in transform)
         {
-            if (chi.GetComponent<TableManager>()._width > width) width = chi.GetComponent<TableManager>()._width;
+            if (row.GetComponent<TableManager>()._width > width) width = row.GetComponent<TableManager>()._width;
         }
 
-        foreach (Transform chi in transform)
+        foreach (Transform row in transform)
         {
-            chi.GetComponent<TableManager>()._width = width;
+            row.GetComponent<TableManager>()._width = width;
         }
         _width = width;
     }
@@ -179,31 +179,31 @@ public class TableManager : MonoBehaviour
                 break;
             case BlockStyle.Row:
                 // 排版行
-                float currenHeight = parent.GetComponent<TableManager>()._height * 0.5f;
+                float currentHeight = parent.GetComponent<TableManager>()._height * 0.5f;
                 for (int i = 0; i < parent.childCount; i++)
                 {
                     if (parent.GetChild(i).Equals(transform))
                     {
-                        transform.localPosition = new Vector3(0, currenHeight - _height * 0.5f, 0);
+                        transform.localPosition = new Vector3(0, currentHeight - _height * 0.5f, 0);
                     }
                     else
                     {
-                        currenHeight -= parent.GetChild(i).GetComponent<TableManager>()._height;
+                        currentHeight -= parent.GetChild(i).GetComponent<TableManager>()._height;
                     }
                 }
                 break;
             case BlockStyle.Col:
                 // 排列列
-                float currenWidth = -parent.GetComponent<TableManager>()._width * 0.5f;
+                float currentWidth = -parent.GetComponent<TableManager>()._width * 0.5f;
                 for (int i = 0; i < parent.childCount; i++)
                 {
                     if (parent.GetChild(i).Equals(transform))
                     {
-                        transform.localPosition = new Vector3(currenWidth + _width * 0.5f, 0, 0);
+                        transform.localPosition = new Vector3(currentWidth + _width * 0.5f, 0, 0);
                     }
                     else
                     {
-                        currenWidth += parent.GetChild(i).GetComponent<TableManager>()._width;
+                        currentWidth += parent.GetChild(i).GetComponent<TableManager>()._width;
                     }
                 }
                 break;
@@ -300,27 +300,27 @@ public class TableManager : MonoBehaviour
                         bool.Parse(data["block"]["is_horizontal"].str);
                     break;
                 case "fixed_border":
-                    Vector2 fixed_rect = GetRect(data["block"]["size_list"], sizeId);
+                    Vector2 fixedRect = GetRect(data["block"]["size_list"], sizeId);
                     block.name = "Fixed Border";
                     block.GetComponent<TableManager>()._style = BlockStyle.FixedBorder;
-                    block.GetComponent<TableManager>()._width = fixed_rect.x;
-                    block.GetComponent<TableManager>()._height = fixed_rect.y;
+                    block.GetComponent<TableManager>()._width = fixedRect.x;
+                    block.GetComponent<TableManager>()._height = fixedRect.y;
                     block.GetComponent<TableManager>()._isHorizontal =
                         bool.Parse(data["block"]["is_horizontal"].str);
                     break;
                 case "frame":
-                    JSONObject jsonObj = GetSizeJson(data["block"]["size_list"], sizeId);
+                    JSONObject sizeJson = GetSizeJson(data["block"]["size_list"], sizeId);
                     // A frame with no entry for this size stays an empty block, taking no room.
-                    if (jsonObj == null) break;
+                    if (sizeJson == null) break;
                     Vector2 rect = GetRect(data["block"]["size_list"], sizeId);
                     block.name = "Block";
                     block.GetComponent<TableManager>()._style = BlockStyle.Frame;
-                    block.GetComponent<TableManager>()._aspectFill = jsonObj["AspectFill"].str == "1";
+                    block.GetComponent<TableManager>()._aspectFill = sizeJson["AspectFill"].str == "1";
                     block.GetComponent<TableManager>()._width = rect.x;
                     block.GetComponent<TableManager>()._height = rect.y;
                     
-                    if (jsonObj.HasField("img_src") && jsonObj["img_src"].str != "")
-                        block.GetComponent<TableManager>()._imgUrl = jsonObj["img_src"].str;
+                    if (sizeJson.HasField("img_src") && sizeJson["img_src"].str != "")
+                        block.GetComponent<TableManager>()._imgUrl = sizeJson["img_src"].str;
                     else
                         block.GetComponent<TableManager>()._imgUrl = data["block"]["img_src"].str;
 
@@ -350,10 +350,10 @@ public class TableManager : MonoBehaviour
     public void LoadPicture(HaveCompleteLoadTexture complete, int times)
     {
         if (_style != BlockStyle.Frame) return;
-        StartCoroutine(loadPicture(complete, times));
+        StartCoroutine(LoadPictureAsync(complete, times));
     }
 
-    private IEnumerator loadPicture(HaveCompleteLoadTexture complete, int times)
+    private IEnumerator LoadPictureAsync(HaveCompleteLoadTexture complete, int times)
     {
         while (Helper.g_framePictureLock)
         {
@@ -374,16 +374,16 @@ public class TableManager : MonoBehaviour
                 }
                 if (texture != null && this != null)
                 {
-                    var frameManger = transform.GetChild(0).GetComponent<BaseFrameManager>();
-                    frameManger.PictureTexture = texture;
+                    var frameManager = transform.GetChild(0).GetComponent<BaseFrameManager>();
+                    frameManager.PictureTexture = texture;
                     JSONObject data = new JSONObject();
                     data.SetField("Width", _width.ToString(CultureInfo.InvariantCulture));
                     data.SetField("Height", _height.ToString(CultureInfo.InvariantCulture));
                     data.SetField("AspectFill", _aspectFill);
                     data.SetField("IsAppearShadow",true);
-                    frameManger.OnLoadCompleted = null;
-                    frameManger.InitJsonData(data);
-                    frameManger.gameObject.SetActive(true);
+                    frameManager.OnLoadCompleted = null;
+                    frameManager.InitJsonData(data);
+                    frameManager.gameObject.SetActive(true);
                     if (complete != null) complete(times);
                 }
                 

@@ -87,7 +87,7 @@ public class ViewControler : MonoBehaviour
     /// Subscribed to planesChanged in Begin; after the model is placed, newly added planes no
     /// longer trigger the prompt.
     /// </summary>
-    public void LeaveHandler(ARPlanesChangedEventArgs e)
+    public void OnPlanesChanged(ARPlanesChangedEventArgs e)
     {
         if (e.added.Count > 0 && !_arHavePlacedModel)
         {
@@ -329,7 +329,7 @@ public class ViewControler : MonoBehaviour
 
     private void UpdateDirection(double tx, double ty, double tz)
     {
-        Transform _freeLookRoot = _normalRoot.transform.Find("FreeLookRoot").transform;
+        Transform freeLookRoot = _normalRoot.transform.Find("FreeLookRoot").transform;
 
         // With gravity y outside -0.4 to 0.4 the phone is held upright, giving portrait. Otherwise
         // the sign of x picks which way it is turned.
@@ -340,12 +340,12 @@ public class ViewControler : MonoBehaviour
             if (_orientation == Orientation.Portrait)
                 return;
 
-            _freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMax = 0;
-            _freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMin = 0;
-            _freeLookRoot.GetComponentInChildren<FreeLookCam>().m_LockYAxis = false;
+            freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMax = 0;
+            freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMin = 0;
+            freeLookRoot.GetComponentInChildren<FreeLookCam>().m_LockYAxis = false;
 
             _orientation = Orientation.Portrait;
-            iTween.RotateTo(_freeLookRoot.gameObject, new Vector3(0, 0, 0), 1f);
+            iTween.RotateTo(freeLookRoot.gameObject, new Vector3(0, 0, 0), 1f);
         }
         else
         {
@@ -355,24 +355,24 @@ public class ViewControler : MonoBehaviour
                     return;
 
                 // 360 * 1000 is used as both tilt limits in landscape, with the Y axis locked.
-                _freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMax = 360 * 1000;
-                _freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMin = 360 * 1000;
-                _freeLookRoot.GetComponentInChildren<FreeLookCam>().m_LockYAxis = true;
+                freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMax = 360 * 1000;
+                freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMin = 360 * 1000;
+                freeLookRoot.GetComponentInChildren<FreeLookCam>().m_LockYAxis = true;
 
                 _orientation = Orientation.TurnRight;
-                iTween.RotateTo(_freeLookRoot.gameObject, new Vector3(0, 0, -90), 1f);
+                iTween.RotateTo(freeLookRoot.gameObject, new Vector3(0, 0, -90), 1f);
             }
             else
             {
                 if (_orientation == Orientation.TurnLeft)
                     return;
 
-                _freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMax = 360 * 1000;
-                _freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMin = 360 * 1000;
-                _freeLookRoot.GetComponentInChildren<FreeLookCam>().m_LockYAxis = true;
+                freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMax = 360 * 1000;
+                freeLookRoot.GetComponentInChildren<FreeLookCam>().m_TiltMin = 360 * 1000;
+                freeLookRoot.GetComponentInChildren<FreeLookCam>().m_LockYAxis = true;
 
                 _orientation = Orientation.TurnLeft;
-                iTween.RotateTo(_freeLookRoot.gameObject, new Vector3(0, 0, 90), 1f);
+                iTween.RotateTo(freeLookRoot.gameObject, new Vector3(0, 0, 90), 1f);
             }
         }
     }
@@ -479,7 +479,7 @@ public class ViewControler : MonoBehaviour
             _haveFindPlane = false;
             // The handler is added here only. A second pass is prevented by _begin, so it is never
             // subscribed twice.
-            m_ARPlaneManager.planesChanged += LeaveHandler;
+            m_ARPlaneManager.planesChanged += OnPlanesChanged;
 
             Helper.ShowMessageBox("AR 准备就绪");
             StartCoroutine(StartCount5Sec(++_cuttingDownCount));
