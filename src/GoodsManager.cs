@@ -113,10 +113,9 @@ public class GoodsManager : MonoBehaviour
             return;
         }
         int isCollect;
-        Sprite _sprite = _favorite.sprite;
         // The current icon is the state: the "favorite" sprite means not yet saved, so 1 asks to
         // save and 2 asks to remove.
-        if (_sprite.name == "favorite")
+        if (_favorite.sprite.name == "favorite")
         {
             isCollect = 1;
         } else

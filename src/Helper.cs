@@ -97,7 +97,7 @@ public class Helper : MonoSingletion<Helper>
     public static void ShowMessageBox(string msg)
     {
         GameObject prefab = (GameObject)Resources.Load("Prefabs/Message Box");
-        GameObject messageBox = (GameObject)GameObject.Instantiate(prefab);
+        GameObject messageBox = Instantiate(prefab);
 
         // Parents the box under the first root object named "root" (using its child Canvas) or
         // "Canvas". If neither exists, it stays at scene root.

@@ -21,7 +21,7 @@ public class JustFontSize : MonoBehaviour {
 	/// </summary>
 	void UpdateStatus()
 	{
-		UnityEngine.UI.Text txt = gameObject.GetComponent<UnityEngine.UI.Text>();
+		Text txt = gameObject.GetComponent<Text>();
 
 		if(txt)
 			txt.fontSize = (int)(Screen.width * percentOfWidth);

@@ -47,8 +47,8 @@ public class MeshBuilder : MonoBehaviour
         for (int k = 0; k < len; k++)
         {
             int nextIndex = (k + 1 == len) ? 0 : k + 1;
-            Vector2 currentPoint = (Vector2)section[k];
-            Vector2 nextPoint = (Vector2)section[nextIndex];
+            Vector2 currentPoint = section[k];
+            Vector2 nextPoint = section[nextIndex];
             // Perimeter of the closed section, including the closing edge back to point 0; the V
             // coordinate is each point's share of it.
             allWidth += (nextPoint - currentPoint).magnitude;
@@ -270,8 +270,8 @@ public class MeshBuilder : MonoBehaviour
                     uvList[point.point3] = new Vector2(uvx2, itwidth);
                     uvList[point.point4] = new Vector2(uvx1, itwidth);
                 }
-                Vector2 p1 = (Vector2)section[i];
-                Vector2 p2 = (Vector2)section[nextIndex];
+                Vector2 p1 = section[i];
+                Vector2 p2 = section[nextIndex];
                 // V grows by each section edge's fraction of the perimeter, so after all points it
                 // sums to 1.
                 itwidth += (p2 - p1).magnitude / allWidth;

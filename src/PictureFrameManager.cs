@@ -15,7 +15,7 @@ public abstract class PictureFrameManager : BaseFrameManager
     private void LoadComplete(UnityEngine.Object mat)
     {
         // The loaded asset is copied so changes here do not affect the bundle's material.
-        PictureMaterial = new Material((mat as Material));
+        PictureMaterial = new Material(mat as Material);
         UpdateStatus();
     }
     public override void UpdateStatus()
@@ -24,7 +24,7 @@ public abstract class PictureFrameManager : BaseFrameManager
         if (_pictureMaterial && transform.Find("Picture"))
         {
             Destroy(transform.Find("Picture").GetComponent<MeshRenderer>().material);
-            transform.Find("Picture").GetComponent<MeshRenderer>().material = new Material((_pictureMaterial));
+            transform.Find("Picture").GetComponent<MeshRenderer>().material = new Material(_pictureMaterial);
             // A name containing "-S" after the first character means a bump map tiled 8 times per
             // unit of frame size.
             if (_pictureMaterial.name.IndexOf("-S") > 0)

@@ -93,8 +93,7 @@ public class PictureManager : MonoBehaviour {
         // Backslashes are stripped from the embedded frame data before it is parsed as JSON. Only
         // frame 0 is requested here; each completion starts the next one. An empty frame_list
         // fails at index 0.
-        string str = data["frame_list"][0]["data"].str.Replace("\\", "");
-        _currentFrameJsonData = new JSONObject(str);
+        _currentFrameJsonData = new JSONObject(data["frame_list"][0]["data"].str.Replace("\\", ""));
         _frameCount = data["frame_list"].list.Count;
         _haveLoadFrameCount = 0;
         Helper.Instance.LoadAssetBundle<GameObject>(_currentFrameJsonData["FrameBundleName"].str, _currentFrameJsonData["FramePrefabName"].str, uint.Parse(_currentFrameJsonData["FrameVersion"].str), _frameScrollView.transform.Find("Viewport/Content/0").gameObject, LoadFrameComplete);
@@ -351,7 +350,7 @@ public class PictureManager : MonoBehaviour {
     //载入边框json回调
     private void LoadFrameComplete(UnityEngine.Object frame, GameObject parent)
     {
-        GameObject frameObject = (GameObject)Instantiate(frame as GameObject, new Vector3(0, 0, 0), new Quaternion(), parent.transform);
+        GameObject frameObject = Instantiate(frame as GameObject, new Vector3(0, 0, 0), new Quaternion(), parent.transform);
         frameObject.transform.localPosition = new Vector3(0, 0, 0);
         frameObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
         frameObject.name = "Frame";
@@ -364,8 +363,7 @@ public class PictureManager : MonoBehaviour {
         int index = int.Parse(parent.name) + 1;
         if (index < _jsonData["frame_list"].list.Count)
         {
-            string str = _jsonData["frame_list"][index]["data"].str.Replace("\\", "");
-            _currentFrameJsonData = new JSONObject(str);
+            _currentFrameJsonData = new JSONObject(_jsonData["frame_list"][index]["data"].str.Replace("\\", ""));
 
             Helper.Instance.LoadAssetBundle<GameObject>(_currentFrameJsonData["FrameBundleName"].str, _currentFrameJsonData["FramePrefabName"].str, uint.Parse(_currentFrameJsonData["FrameVersion"].str), _frameScrollView.transform.Find("Viewport/Content/" + index).gameObject, LoadFrameComplete);
         }
@@ -393,10 +391,9 @@ public class PictureManager : MonoBehaviour {
     IEnumerator LoadAllFrameModelComplete()
     {
         //选中第一个组
-        JSONObject data = _jsonData;
-        for (int i = 0; i < data["group_list"].Count; i++)
+        for (int i = 0; i < _jsonData["group_list"].Count; i++)
         {
-            if (data["goods_info"]["group_id"].str == data["group_list"][i]["id"].str)
+            if (_jsonData["goods_info"]["group_id"].str == _jsonData["group_list"][i]["id"].str)
             {
                 GroupClicked(_groupScrollView.transform.Find("Viewport/Content/" + i).gameObject);
                 break;
@@ -408,9 +405,9 @@ public class PictureManager : MonoBehaviour {
         yield return new WaitForFixedUpdate();
         yield return new WaitForEndOfFrame();
         //选中边框
-        for (int i = 0; i < data["frame_list"].list.Count; i++)
+        for (int i = 0; i < _jsonData["frame_list"].list.Count; i++)
         {
-            if (data["goods_info"]["frame_id"].str == _jsonData["frame_list"][i]["id"].str)
+            if (_jsonData["goods_info"]["frame_id"].str == _jsonData["frame_list"][i]["id"].str)
             {
                 FrameClicked(_frameScrollView.transform.Find("Viewport/Content/" + i).gameObject);
                 break;
@@ -421,9 +418,9 @@ public class PictureManager : MonoBehaviour {
         yield return new WaitForFixedUpdate();
         yield return new WaitForEndOfFrame();
         //选中材质
-        for (int i = 0; i < data["mat_list"].list.Count; i++)
+        for (int i = 0; i < _jsonData["mat_list"].list.Count; i++)
         {
-            if (data["goods_info"]["mat_id"].str == data["mat_list"][i]["id"].str)
+            if (_jsonData["goods_info"]["mat_id"].str == _jsonData["mat_list"][i]["id"].str)
             {
                 MatClicked(_matScrollView.transform.Find("Viewport/Content/" + i).gameObject);
                 break;

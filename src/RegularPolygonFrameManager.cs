@@ -208,8 +208,7 @@ public class RegularPolygonFrameManager : ShapeFrameManager
             vertexList[i] = new Vector2(vertexList[i].x / Width, vertexList[i].y / Height);
         }
         // Only the vertices are set; the mesh carries an ordered outline and no triangles.
-        Mesh mesh = new Mesh { vertices = vertexList.ToArray() };
-        ShapeMesh = mesh;
+        ShapeMesh = new Mesh { vertices = vertexList.ToArray() };
     }
 
     public override void UpdateStatus()

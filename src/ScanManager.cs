@@ -171,8 +171,8 @@ public class ScanManager : MonoBehaviour
                 Debug.Log("Image path: " + path);
                 if (path != null)
                 {
-                    var texture = File.ReadAllBytes(path);
-                    if (texture == null)
+                    var imageData = File.ReadAllBytes(path);
+                    if (imageData == null)
                     {
                         Helper.ShowMessageBox("加载图像失败");
                         Debug.Log("Couldn't load texture from " + path);
@@ -181,7 +181,7 @@ public class ScanManager : MonoBehaviour
                     _loading.ShowLoading();
                     _thread = new Thread(() =>
                     {
-                        SendPhotoToBaidu(texture);
+                        SendPhotoToBaidu(imageData);
                     });
                     _thread.Start();
                 }

@@ -65,8 +65,6 @@ public class ShapeFrameManager : EditableFrameManager
         framesObj.AddComponent<MeshRenderer>();
 
 
-        float w = Width * 0.5f;
-        float h = Height * 0.5f;
         List<Vector2> vertexList = new List<Vector2>();
         List<Vector2> extendPicVertexList = new List<Vector2>();
         List<Vector2> extendCardboardVertexList = new List<Vector2>();

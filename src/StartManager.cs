@@ -202,8 +202,7 @@ public class StartManager : MonoBehaviour
                 //接收数据
                 byte[] bytes = webRequest.downloadHandler.data;
 
-                FileStream fs_stream = new FileStream(path, FileMode.Create);
-                using (BinaryWriter writer = new BinaryWriter(fs_stream))
+                using (BinaryWriter writer = new BinaryWriter(new FileStream(path, FileMode.Create)))
                 {
                     writer.Write(bytes);
                 }
@@ -212,8 +211,7 @@ public class StartManager : MonoBehaviour
                 Helper.ShowMessageBox("下载成功，安装中...");
 
                 // 调用方法 开始安装
-                bool install = InstallApkFile(path);
-                if (!install)
+                if (!InstallApkFile(path))
                 {
                     _loading.HideLoading();
                     _installWindow.SetActive(true);

@@ -144,13 +144,13 @@ public class StoreManager : MonoBehaviour
             if (i > 0)
             {
                 menuItem.GetComponent<Image>().sprite = menuBackSprite;
-                menuItem.GetComponent<Image>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255); ;
-                menuItem.transform.Find("Text").GetComponent<Text>().color = new Color32((byte)47, (byte)47, (byte)47, (byte)255); ; ;
+                menuItem.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+                menuItem.transform.Find("Text").GetComponent<Text>().color = new Color32(47, 47, 47, 255);
             }
             else
             {
                 _currentMenu = menuItem;
-                menuItem.GetComponent<Image>().color = new Color32((byte)245, (byte)245, (byte)245, (byte)255); ; 
+                menuItem.GetComponent<Image>().color = new Color32(245, 245, 245, 255);
                 NaviView.Find("Navi Text").GetComponent<Text>().text = item["name"].str;
 
             }
@@ -177,16 +177,16 @@ public class StoreManager : MonoBehaviour
         }
 
         _currentMenu.GetComponent<Image>().sprite = menuBackSprite;
-        _currentMenu.GetComponent<Image>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255); ;
-        _currentMenu.transform.Find("Text").GetComponent<Text>().color = new Color32((byte)47, (byte)47, (byte)47, (byte)255);
+        _currentMenu.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+        _currentMenu.transform.Find("Text").GetComponent<Text>().color = new Color32(47, 47, 47, 255);
 
         _currentMenu = obj;
         _currentMenu.GetComponent<Image>().sprite = sortBackSprite;
-        _currentMenu.GetComponent<Image>().color = new Color32((byte)245, (byte)245, (byte)245, (byte)255); ;
+        _currentMenu.GetComponent<Image>().color = new Color32(245, 245, 245, 255);
         _currentMenu.transform.Find("Text").GetComponent<Text>().color = Helper.OrangeColor;
-        NaviView.Find("Navi Text").GetComponent<Text>().text = _jsonData["goods_info"][System.Int32.Parse(_currentMenu.name)]["name"].str;
+        NaviView.Find("Navi Text").GetComponent<Text>().text = _jsonData["goods_info"][int.Parse(_currentMenu.name)]["name"].str;
 
-        ChangeMainContent(System.Int32.Parse(_currentMenu.name));
+        ChangeMainContent(int.Parse(_currentMenu.name));
     }
 
     private void ChangeMainContent(int menuId)
@@ -221,7 +221,7 @@ public class StoreManager : MonoBehaviour
             GameObject goodsItem = Instantiate(goodsItemPrefab, GoodsContent.transform);
             goodsItem.SetActive(true);
             goodsItem.transform.Find("Title").GetComponent<Text>().text = item["name"].str;
-            goodsItem.GetComponent<GoodsItem>().sortId = System.Int32.Parse(item["id"].str);
+            goodsItem.GetComponent<GoodsItem>().sortId = int.Parse(item["id"].str);
             goodsItem.transform.Find("ImageMask/Image").GetComponent<SDWebImage>().imageURL = item["img_url"].str + "?x-oss-process=style/list_img";
             goodsItem.name = "" + i;
             yield return null;
@@ -284,7 +284,7 @@ public class StoreManager : MonoBehaviour
                         _goodsData.list.Add(data["data"]);
                     }
 
-                    StartCoroutine(LoadItems(data["data"], System.Int32.Parse(_currentMenu.name)));
+                    StartCoroutine(LoadItems(data["data"], int.Parse(_currentMenu.name)));
                 }
                 else
                 {
@@ -324,7 +324,7 @@ public class StoreManager : MonoBehaviour
         {
             // Items spawn one per frame, so the user can switch menus partway through. The menu
             // index passed in is checked against the current one, and stale rows stop being added.
-            if (index != System.Int32.Parse(_currentMenu.name))
+            if (index != int.Parse(_currentMenu.name))
             {
                 break;
             }
@@ -333,7 +333,7 @@ public class StoreManager : MonoBehaviour
             goodsItem.SetActive(true);
             goodsItem.transform.Find("Title").GetComponent<Text>().text = item["name"].str;
             goodsItem.transform.Find("ImageMask/Image").GetComponent<SDWebImage>().imageURL = item["img_url"].str + "?x-oss-process=style/list_img";
-            goodsItem.GetComponent<GoodsItem>().goodsId = System.Int32.Parse(item["id"].str);
+            goodsItem.GetComponent<GoodsItem>().goodsId = int.Parse(item["id"].str);
             goodsItem.name = "" + i;
             // The "Goods" tag marks product tiles. Untagged tiles come from LoadStoreList and open
             // a subcategory in ItemClicked.
@@ -371,11 +371,10 @@ public class StoreManager : MonoBehaviour
         }
         else
         {
-            int isCollect = 0;;
-            Sprite s = _storeFavorite.sprite;
+            int isCollect = 0;
             // The favourite state is read from the sprite name. "favorite" means not yet
             // favourited, so 1 adds it and 2 removes it.
-            if (s.name == "favorite")
+            if (_storeFavorite.sprite.name == "favorite")
             {
                 isCollect = 1;
             }

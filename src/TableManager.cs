@@ -103,13 +103,12 @@ public class TableManager : MonoBehaviour
     {
         if (_style != BlockStyle.Col) return;
         var table = transform.parent.parent;
-        var index = _index;
-        var width = (float) 0;
+        float width = 0;
         foreach (Transform row in table.transform)
         {
             foreach (Transform col in row.transform)
             {
-                if (col.GetComponent<TableManager>()._index == index)
+                if (col.GetComponent<TableManager>()._index == _index)
                 {
                     if (col.GetComponent<TableManager>()._width > width)
                         width = col.GetComponent<TableManager>()._width;
@@ -121,7 +120,7 @@ public class TableManager : MonoBehaviour
         {
             foreach (Transform col in row.transform)
             {
-                if (col.GetComponent<TableManager>()._index == index)
+                if (col.GetComponent<TableManager>()._index == _index)
                 {
                     col.GetComponent<TableManager>()._width = width;
                     col.GetComponent<TableManager>()._height = row.GetComponent<TableManager>()._height;
@@ -136,7 +135,7 @@ public class TableManager : MonoBehaviour
         float width = 0;
         foreach (Transform row in transform)
         {
-            float rowWidth = (float) 0;
+            float rowWidth = 0;
             foreach (Transform col in row.transform)
             {
                 rowWidth += col.GetComponent<TableManager>()._width;

@@ -497,14 +497,12 @@ public class ViewControler : MonoBehaviour
     /// </summary>
     IEnumerator StartCount5Sec(int cutdown)
     {
-        int _cutdown = cutdown;
-
-        if (_cutdown < _cuttingDownCount)
+        if (cutdown < _cuttingDownCount)
             yield break;
 
         yield return new WaitForSeconds(5f);
 
-        if (_cutdown < _cuttingDownCount)
+        if (cutdown < _cuttingDownCount)
             yield break;
         if (!_haveFindPlane)
             Helper.ShowMessageBox("请靠近平面");
@@ -513,7 +511,7 @@ public class ViewControler : MonoBehaviour
 
         yield return new WaitForSeconds(5f);
 
-        if (_cutdown < _cuttingDownCount)
+        if (cutdown < _cuttingDownCount)
             yield break;
         if (!_haveFindPlane)
             Helper.ShowMessageBox("请再靠近些");
@@ -522,7 +520,7 @@ public class ViewControler : MonoBehaviour
 
         yield return new WaitForSeconds(5f);
 
-        if (_cutdown < _cuttingDownCount)
+        if (cutdown < _cuttingDownCount)
             yield break;
         if (!_haveFindPlane)
             Helper.ShowMessageBox("无法找到平面\n\n请再靠近些并避免检测无特征点的白墙");

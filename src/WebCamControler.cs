@@ -86,15 +86,14 @@ public class WebCamControler : MonoBehaviour
 
                 // Destroys the texture the RawImage held before the camera feed replaces it; a
                 // project asset is refused, so it stays for its other users.
-                var temp = _rawImage.texture;
-                DestroyImmediate(temp);
+                DestroyImmediate(_rawImage.texture);
                 _rawImage.texture = camTexture;
 
                 // 把RawImage高度设为Canvas（画布）一样高，将rawimage高度自适应，宽度会与高度成比例缩放
                 _rawImage.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, Screen.height);
                 // Because the image is turned 90°, its local width spans the screen height. The
                 // height keeps the camera's aspect ratio, e.g. 1920 / 1280 * 720 = 1080.
-                _rawImage.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (float)Screen.height / (float)camTexture.width * camTexture.height);
+                _rawImage.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (float)Screen.height / camTexture.width * camTexture.height);
             }
             else
             {

@@ -43,11 +43,6 @@ public class ZoomGesture : MonoBehaviour
 
             //计算缩放比例
             float offset = newDistance - oldDistance;
-            float scale = offset / 100;
-
-            Vector3 oldScale = transform.localScale;
-
-            Vector3 newScale = new Vector3(oldScale.x + scale, oldScale.y + scale, oldScale.z + scale);
 
             // Changes of 10 px or less are ignored as jitter. Larger ones move the camera by
             // offset/1000, so spreading the fingers 200 px moves it 0.2 units closer, clamped to
