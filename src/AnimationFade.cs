@@ -22,7 +22,7 @@ public class AnimationFade : MonoBehaviour
         // A near-instant fade to transparent first, so every enable starts the fade-in from zero
         // alpha.
         _image.CrossFadeColor(new Color(1, 1, 1, 0), 0.001f, false, true);
-        _image.CrossFadeColor(new Color(1, 1, 1, 1), 1f, false, true);
+        _image.CrossFadeColor(Color.white, 1f, false, true);
     }
 
     void DelayRun()

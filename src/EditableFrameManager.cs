@@ -127,9 +127,9 @@ public abstract class EditableFrameManager : PictureFrameManager
     [SerializeField]
     protected Material _frameMaterial;
     [SerializeField]
-    protected Vector2 _frameMaterialTextureScale = new Vector2(1, 1);
+    protected Vector2 _frameMaterialTextureScale = Vector2.one;
     [SerializeField]
-    protected Color _frameColor = new Color(1, 1, 1, 1);
+    protected Color _frameColor = Color.white;
     /// <summary>
     /// Perimeter of the outline, worked out by SetupMesh.
     /// </summary>

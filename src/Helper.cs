@@ -116,8 +116,8 @@ public class Helper : MonoSingletion<Helper>
         }
 
         messageBox.SetActive(true);
-        messageBox.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-        messageBox.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+        messageBox.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+        messageBox.GetComponent<RectTransform>().offsetMax = Vector2.zero;
 
         messageBox.GetComponent<MessageBox>().ShowMessageBox(msg);
     }

@@ -139,7 +139,7 @@ public class PictureManager : MonoBehaviour {
         //设置发射色调
         if (_lastButton != null)
         {
-            _lastButton.transform.Find("Icon").GetComponent<Image>().color = new Color32 (255, 255, 255, 255);
+            _lastButton.transform.Find("Icon").GetComponent<Image>().color = Color.white;
         }
         _lastButton = sender;
         _lastButton.transform.Find("Icon").GetComponent<Image>().color = Helper.BlueColor;
@@ -287,7 +287,7 @@ public class PictureManager : MonoBehaviour {
             DestroyImmediate(_frameModel, true);
         // The frame is cloned from the item's loaded "Frame" child and kept inactive; it serves
         // only as a template for the layout builder.
-        _frameModel = Instantiate(sender.transform.Find("Frame").gameObject, new Vector3(0, 0, 0), new Quaternion());
+        _frameModel = Instantiate(sender.transform.Find("Frame").gameObject, Vector3.zero, new Quaternion());
         _frameModel.name = "Frame";
         _frameModel.SetActive(false);
 
@@ -350,8 +350,8 @@ public class PictureManager : MonoBehaviour {
     //载入边框json回调
     private void LoadFrameComplete(UnityEngine.Object frame, GameObject parent)
     {
-        GameObject frameObject = Instantiate(frame as GameObject, new Vector3(0, 0, 0), new Quaternion(), parent.transform);
-        frameObject.transform.localPosition = new Vector3(0, 0, 0);
+        GameObject frameObject = Instantiate(frame as GameObject, Vector3.zero, new Quaternion(), parent.transform);
+        frameObject.transform.localPosition = Vector3.zero;
         frameObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
         frameObject.name = "Frame";
         frameObject.SetActive(false);
@@ -478,7 +478,7 @@ public class PictureManager : MonoBehaviour {
             Destroy(_modelRoot.transform.GetChild(0).gameObject);
 
         GameObject container = (GameObject)Resources.Load("Prefabs/Frames");
-        GameObject frames = Instantiate(container, new Vector3(0, 0, 0), new Quaternion());
+        GameObject frames = Instantiate(container, Vector3.zero, new Quaternion());
         frames.name = "Frames";
 
         // A layout that has not finished loading is discarded when a newer one replaces it.
@@ -564,8 +564,8 @@ public class PictureManager : MonoBehaviour {
 
         if (model != null && _normalRoot.activeInHierarchy)
         {
-            GameObject modelCopy = Instantiate(model, new Vector3(0f, 0f, 0f), new Quaternion(), _normalPlacePoint.transform);
-            modelCopy.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            GameObject modelCopy = Instantiate(model, Vector3.zero, new Quaternion(), _normalPlacePoint.transform);
+            modelCopy.transform.localScale = Vector3.one;
             modelCopy.name = "Model";
             Helper.ChangeLayer(modelCopy.transform, "Default");
 
@@ -575,9 +575,9 @@ public class PictureManager : MonoBehaviour {
         {
             GameObject modelCopy = Instantiate(model);
 
-            modelCopy.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
-            modelCopy.transform.localPosition = new Vector3(0f, 0f, 0f);
-            modelCopy.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            modelCopy.transform.localEulerAngles = Vector3.zero;
+            modelCopy.transform.localPosition = Vector3.zero;
+            modelCopy.transform.localScale = Vector3.one;
             modelCopy.name = "Model";
             modelCopy.transform.SetParent(_arPlacePoint.transform , false );
 

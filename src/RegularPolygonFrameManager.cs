@@ -94,7 +94,7 @@ public class RegularPolygonFrameManager : ShapeFrameManager
                 h = Height * 0.5f;
                 // Example: Width 0.4, percent 0.25, angle 45 gives indentx 0.1 and indenty 0.1.
                 float indentx = w * 2f * ShortEdgeIndentPercent;
-                float indenty = indentx * Mathf.Tan(Mathf.PI / 180f * ChamferAngle);
+                float indenty = indentx * Mathf.Tan(Mathf.Deg2Rad * ChamferAngle);
                 // If a cut would run past the centre line, no points are added and ShapeMesh ends
                 // up with no vertices.
                 if (w - indentx >= 0 && h - indenty >= 0)
@@ -152,7 +152,7 @@ public class RegularPolygonFrameManager : ShapeFrameManager
                 // Same rule with the axes swapped: the indent follows the height, which here is
                 // the shorter side.
                 float indenty = h * 2f * ShortEdgeIndentPercent;
-                float indentx = indenty * Mathf.Tan(Mathf.PI / 180f * ChamferAngle);
+                float indentx = indenty * Mathf.Tan(Mathf.Deg2Rad * ChamferAngle);
                 if (h - indenty >= 0 && w - indentx >= 0)
                 {
                     if (Mathf.Abs(h - indenty) < 0.001f)

@@ -59,8 +59,8 @@ public class ShapeFrameManager : EditableFrameManager
 
         GameObject framesObj = new GameObject("Frames");
         framesObj.transform.SetParent(transform);
-        framesObj.transform.localPosition = new Vector3(0, 0, 0);
-        framesObj.transform.localScale = new Vector3(1, 1, 1);
+        framesObj.transform.localPosition = Vector3.zero;
+        framesObj.transform.localScale = Vector3.one;
         framesObj.AddComponent<MeshFilter>();
         framesObj.AddComponent<MeshRenderer>();
 

@@ -131,8 +131,8 @@ public class StoreManager : MonoBehaviour
             JSONObject item = _jsonData["goods_info"][i];
             GameObject menuItem = Instantiate(menuItemPrefab, MenuContent.transform);
             menuItem.SetActive(true);
-            menuItem.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-            menuItem.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
+            menuItem.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+            menuItem.GetComponent<RectTransform>().offsetMax = Vector2.zero;
             menuItem.GetComponent<RectTransform>().sizeDelta = new Vector2(menuItem.GetComponent<RectTransform>().sizeDelta.x, lineHeight);
             menuItem.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -i * lineHeight);
             menuItem.transform.Find("Text").GetComponent<Text>().text = item["name"].str;
@@ -144,7 +144,7 @@ public class StoreManager : MonoBehaviour
             if (i > 0)
             {
                 menuItem.GetComponent<Image>().sprite = menuBackSprite;
-                menuItem.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+                menuItem.GetComponent<Image>().color = Color.white;
                 menuItem.transform.Find("Text").GetComponent<Text>().color = new Color32(47, 47, 47, 255);
             }
             else
@@ -177,7 +177,7 @@ public class StoreManager : MonoBehaviour
         }
 
         _currentMenu.GetComponent<Image>().sprite = menuBackSprite;
-        _currentMenu.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+        _currentMenu.GetComponent<Image>().color = Color.white;
         _currentMenu.transform.Find("Text").GetComponent<Text>().color = new Color32(47, 47, 47, 255);
 
         _currentMenu = obj;

@@ -174,7 +174,7 @@ public class TableManager : MonoBehaviour
             case BlockStyle.PublicBorder:
             case BlockStyle.FixedBorder:
             case BlockStyle.Frame:
-                transform.localPosition = new Vector3(0, 0, 0);
+                transform.localPosition = Vector3.zero;
                 break;
             case BlockStyle.Row:
                 // 排版行
@@ -250,7 +250,7 @@ public class TableManager : MonoBehaviour
     public static int InitTable(JSONObject data, GameObject parent, string sizeId, GameObject frameModel)
     {
         var resource = (GameObject) Resources.Load("Prefabs/Table");
-        GameObject table = Instantiate(resource, new Vector3(0, 0, 0), new Quaternion(), parent.transform);
+        GameObject table = Instantiate(resource, Vector3.zero, new Quaternion(), parent.transform);
         table.GetComponent<TableManager>()._style = BlockStyle.Table;
         table.name = "Table";
         int count = 0;
@@ -265,7 +265,7 @@ public class TableManager : MonoBehaviour
     {
         var count = 0;
         var resource = (GameObject) Resources.Load("Prefabs/Table");
-        GameObject publicBorderRow = Instantiate(resource, new Vector3(0, 0, 0), new Quaternion(), parent.transform);
+        GameObject publicBorderRow = Instantiate(resource, Vector3.zero, new Quaternion(), parent.transform);
         publicBorderRow.GetComponent<TableManager>()._style = BlockStyle.Row;
         publicBorderRow.name = "Row";
         for (int i = 0; i < data.list.Count; i++)
@@ -278,7 +278,7 @@ public class TableManager : MonoBehaviour
     public static int InitCol(JSONObject data, GameObject parent, string sizeId, GameObject frameModel)
     {
         var resource = (GameObject) Resources.Load("Prefabs/Table");
-        GameObject col = Instantiate(resource, new Vector3(0, 0, 0), new Quaternion(), parent.transform);
+        GameObject col = Instantiate(resource, Vector3.zero, new Quaternion(), parent.transform);
         col.GetComponent<TableManager>()._index = int.Parse(data["index"].str);
         col.GetComponent<TableManager>()._style = BlockStyle.Col;
         col.name = "Col";
@@ -289,7 +289,7 @@ public class TableManager : MonoBehaviour
         else
         {
             resource = (GameObject) Resources.Load("Prefabs/Table");
-            GameObject block = Instantiate(resource, new Vector3(0, 0, 0), new Quaternion(), col.transform);
+            GameObject block = Instantiate(resource, Vector3.zero, new Quaternion(), col.transform);
             switch (data["block"]["style"].str)
             {
                 case "public_border":
@@ -323,7 +323,7 @@ public class TableManager : MonoBehaviour
                     else
                         block.GetComponent<TableManager>()._imgUrl = data["block"]["img_src"].str;
 
-                    GameObject model = Instantiate(frameModel, new Vector3(0, 0, 0), new Quaternion(),
+                    GameObject model = Instantiate(frameModel, Vector3.zero, new Quaternion(),
                         block.transform);
                     model.name = "Frame";
                     model.SetActive(false);

@@ -156,7 +156,7 @@ public class ViewControler : MonoBehaviour
                 _arPlacePoint.transform.parent.Rotate(0, (hitPose.rotation.eulerAngles.z == 90 ?  hitPose.rotation.eulerAngles.y - 270 : hitPose.rotation.eulerAngles.y - 90), 0);
                 // Keeps the computed yaw but forces pitch to -90 on the parent.
                 _arPlacePoint.transform.parent.localEulerAngles = new Vector3(-90, _arPlacePoint.transform.parent.localEulerAngles.y, _arPlacePoint.transform.parent.localEulerAngles.z);
-                _arPlacePoint.transform.localPosition = new Vector3(0, 0, 0);
+                _arPlacePoint.transform.localPosition = Vector3.zero;
 
                 // The light follows the artwork's orientation, then is offset by 50 degrees pitch
                 // and -30 yaw so it always strikes from the same angle relative to the piece.
@@ -345,7 +345,7 @@ public class ViewControler : MonoBehaviour
             freeLookRoot.GetComponentInChildren<FreeLookCam>().m_LockYAxis = false;
 
             _orientation = Orientation.Portrait;
-            iTween.RotateTo(freeLookRoot.gameObject, new Vector3(0, 0, 0), 1f);
+            iTween.RotateTo(freeLookRoot.gameObject, Vector3.zero, 1f);
         }
         else
         {
