@@ -76,12 +76,12 @@ public class MeshBuilder : MonoBehaviour
                 // diagonal: with a 45 degree half angle and offset 0.02, the corner point moves
                 // 0.02 / 0.707 ≈ 0.028.
                 float pointDis = thickOffset / Mathf.Sin(Mathf.Deg2Rad * (thisInnerAngle));
-                Vector2 tempVector2 = (innerPos[k] - outerPos[k]).normalized * pointDis + outerPos[k];
+                Vector2 mitrePoint = (innerPos[k] - outerPos[k]).normalized * pointDis + outerPos[k];
                 // Records the outermost profile point at each corner; the outer perimeter built
                 // from these sets the U range.
                 if (i == minIndex)
                 {
-                    outerIntersectionP.Add(tempVector2);
+                    outerIntersectionP.Add(mitrePoint);
                 }
                 // Each profile point maps to up to four vertex indices: point1 and point2 start
                 // the next strip, point3 and point4 end the previous one, and the two sides split
@@ -91,7 +91,7 @@ public class MeshBuilder : MonoBehaviour
                 {
                     if (isInnerSmooth)
                     {
-                        vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                        vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                         uvList.Add(new Vector2());
                         point.point1 = vertices.Count - 1;
                         point.point2 = vertices.Count - 1;
@@ -103,7 +103,7 @@ public class MeshBuilder : MonoBehaviour
                         // back to 0.
                         if (section[i].z == 1||i==0)
                         {
-                            vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                            vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                             uvList.Add(new Vector2());
                             point.point3 = vertices.Count - 1;
                             point.point4 = vertices.Count - 1;
@@ -112,13 +112,13 @@ public class MeshBuilder : MonoBehaviour
                         // starts the next strip gets its own vertices.
                         if (k == 0)
                         {
-                            vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                            vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                             uvList.Add(new Vector2());
                             point.point2 = vertices.Count - 1;
                             point.point4 = vertices.Count - 1;
                             if (section[i].z == 1 || i == 0)
                             {
-                                vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                                vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                                 uvList.Add(new Vector2());
                                 point.point4 = vertices.Count - 1;
                             }
@@ -126,8 +126,8 @@ public class MeshBuilder : MonoBehaviour
                     }
                     else
                     {
-                        vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
-                        vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                        vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
+                        vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                         uvList.Add(new Vector2());
                         uvList.Add(new Vector2());
                         point.point1 = vertices.Count - 2;
@@ -137,8 +137,8 @@ public class MeshBuilder : MonoBehaviour
 
                         if (section[i].z == 1 || i == 0)
                         {
-                            vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
-                            vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                            vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
+                            vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                             uvList.Add(new Vector2());
                             uvList.Add(new Vector2());
                             point.point3 = vertices.Count - 2;
@@ -152,8 +152,8 @@ public class MeshBuilder : MonoBehaviour
                     {
                         if (section[i].z == 1 || i == 0)
                         {
-                            vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
-                            vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                            vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
+                            vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                             uvList.Add(new Vector2());
                             uvList.Add(new Vector2());
                             point.point1 = vertices.Count - 2;
@@ -165,8 +165,8 @@ public class MeshBuilder : MonoBehaviour
                             // other), so it needs its own split vertices even on a smooth outside.
                             if (k == 0)
                             {
-                                vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
-                                vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                                vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
+                                vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                                 uvList.Add(new Vector2());
                                 uvList.Add(new Vector2());
                                 point.point2 = vertices.Count - 2;
@@ -175,7 +175,7 @@ public class MeshBuilder : MonoBehaviour
                         }
                         else
                         {
-                            vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                            vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                             uvList.Add(new Vector2());
                             point.point1 = vertices.Count - 1;
                             point.point2 = vertices.Count - 1;
@@ -185,7 +185,7 @@ public class MeshBuilder : MonoBehaviour
                             // that starts the next strip.
                             if (k == 0)
                             {
-                                vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                                vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                                 uvList.Add(new Vector2());
                                 point.point2 = vertices.Count - 1;
                                 point.point4 = vertices.Count - 1;
@@ -194,8 +194,8 @@ public class MeshBuilder : MonoBehaviour
                     }
                     else
                     {
-                        vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
-                        vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                        vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
+                        vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                         uvList.Add(new Vector2());
                         uvList.Add(new Vector2());
                         point.point1 = vertices.Count - 2;
@@ -204,8 +204,8 @@ public class MeshBuilder : MonoBehaviour
                         point.point4 = vertices.Count - 1;
                         if (section[i].z == 1 || i == 0)
                         {
-                            vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
-                            vertices.Add(new Vector3(tempVector2.x, tempVector2.y, thisZ));
+                            vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
+                            vertices.Add(new Vector3(mitrePoint.x, mitrePoint.y, thisZ));
                             uvList.Add(new Vector2());
                             uvList.Add(new Vector2());
                             point.point3 = vertices.Count - 2;

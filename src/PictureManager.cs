@@ -216,7 +216,7 @@ public class PictureManager : MonoBehaviour {
 
         //如果需要的话，自动选中当前选中的组的第一个size
          if (sizeInGroup)
-            StartCoroutine(GroupClickedThread());
+            StartCoroutine(CoroutineUpdateSpacing());
          else
          {
              // The new group is expected to have at least one size entry; an empty size_list fails
@@ -235,7 +235,7 @@ public class PictureManager : MonoBehaviour {
          }
     }
 
-    IEnumerator GroupClickedThread()
+    IEnumerator CoroutineUpdateSpacing()
     {
         if (_currentSize == null || _currentGroup == null)
             yield break;
@@ -308,7 +308,7 @@ public class PictureManager : MonoBehaviour {
         _currentSize = sender;
         _currentSize.GetComponent<Image>().color = Helper.OrangeColor;
 
-        StartCoroutine(GroupClickedThread());
+        StartCoroutine(CoroutineUpdateSpacing());
     }
 
     //点击不同材质的回调函数
