@@ -198,10 +198,9 @@ public class Helper : MonoSingletion<Helper>
     public static Vector2 GetMainGameViewSize()
     {
         // Editor only: outside the editor the type lookup yields null and the next line throws.
-        System.Type T = System.Type.GetType("UnityEditor.GameView,UnityEditor");
-        System.Reflection.MethodInfo GetSizeOfMainGameView = T.GetMethod("GetSizeOfMainGameView", BindingFlags.NonPublic | BindingFlags.Static);
-        System.Object Res = GetSizeOfMainGameView.Invoke(null, null);
-        return (Vector2)Res;
+        Type gameViewType = Type.GetType("UnityEditor.GameView,UnityEditor");
+        MethodInfo getSizeOfMainGameView = gameViewType.GetMethod("GetSizeOfMainGameView", BindingFlags.NonPublic | BindingFlags.Static);
+        return (Vector2)getSizeOfMainGameView.Invoke(null, null);
     }
 
     private static bool m_LoadAssetBundleLock = false;

@@ -329,7 +329,7 @@ public class ViewControler : MonoBehaviour
 
     private void UpdateDirection(double tx, double ty, double tz)
     {
-        Transform freeLookRoot = _normalRoot.transform.Find("FreeLookRoot").transform;
+        Transform freeLookRoot = _normalRoot.transform.Find("FreeLookRoot");
 
         // With gravity y outside -0.4 to 0.4 the phone is held upright, giving portrait. Otherwise
         // the sign of x picks which way it is turned.
